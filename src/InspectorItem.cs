@@ -19,7 +19,7 @@ public class InspectorItem : MonoBehaviour
     public Text LabelText, ContentText, InfoText;
     public GameObject Locked, Alert;
 
-    public void SetVoidButton(UnityAction voidAction, Sprite sprite, Texture texture, string labelKey, string contentKey, string labelInline = null)
+    public void SetVoidButton(UnityAction voidAction, Sprite sprite, Texture texture, string labelKey, string contentKey = null, string labelInline = null)
     {
         MainButton.onClick.RemoveAllListeners();
         SetText(LabelText, labelKey, labelInline);
@@ -332,7 +332,7 @@ public class InspectorItem : MonoBehaviour
         }
     }
 
-    public void SelectNext(InspectorItem nextObject, InspectorItem lastObject)
+    public void SelectNext(InspectorItem nextObject, InspectorItem lastObject = null)
     {
         MainInput.onSubmit.AddListener((a) => { nextObject.MainInput.Select(); });
 

@@ -10,7 +10,7 @@ public class PictureConfigButton : MonoBehaviour
     public Button MainButton;
     public GameObject Selector;
 
-    public RawImage Set(Texture2D icon, string key, string label)
+    public RawImage Set(Texture2D icon, string key, string label = null)
     {
         if (!string.IsNullOrEmpty(key))
         {

@@ -33,6 +33,12 @@ public class PillarInspector : MonoBehaviour
     private readonly string[] lngOf = new string[]{"of", "von", "sur", "van"};
 
     public static PillarInspector Instance;
+
+    public enum Type
+    {
+        Fifty = 1
+    }
+
     void Awake()
     {
         if (Instance != null && Instance != this)

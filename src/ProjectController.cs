@@ -1,4 +1,3 @@
-using Ookii.Dialogs;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
@@ -563,7 +562,7 @@ public class ProjectController : MonoBehaviour
         isDirty = true;
     }
 
-    public void RefreshTerrazza(bool all)
+    public void RefreshTerrazza(bool all = true)
     {
         if (all)
         {

@@ -1,8 +1,6 @@
 using Newtonsoft.Json;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using Ookii.Dialogs;
-using NativeGalleryNamespace;
 using UnityEngine.Networking;
 using UnityEngine.UI;
 using System.Linq;

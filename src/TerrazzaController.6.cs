@@ -1,8 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Ookii.Dialogs;
-using Siccity.GLTFUtility;
-using SimpleFileBrowser;
 using SFB;
 
 public partial class TerrazzaController : MonoBehaviour

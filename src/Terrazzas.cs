@@ -913,7 +913,7 @@ public class Terrazzas : MonoBehaviour
             if (terrazza.addOns.volant.available && terrazza.addOns.volant.type > 0)
             {
                 VolantController.Instance.ShowPlus(0, true, terrazza.addOns.volant.ext > 0);
-                VolantController.Instance.SetVertical(angleVal);
+                VolantController.Instance.SetVertical(ProjectController.Instance.actualProject.terrazza.pitch);
 
                 SwitchSpecials(new bool[] { true });
             }

@@ -59,6 +59,10 @@ public class AwningVolant
     public string[] fabricGroupKeys;
     public int tiling;
 
+    public enum Types
+    {
+        Sheet = 5
+    }
 }
 
 [System.Serializable]
@@ -99,6 +103,17 @@ public class Terrazza : ICloneable
     public object Clone()
     {
         return this.MemberwiseClone();
+    }
+
+    public enum Cat
+    {
+        Design = 0,
+        Trend = 2
+    }
+
+    public enum Walls
+    {
+        Left = 0
     }
 }
 

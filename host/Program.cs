@@ -1,0 +1,224 @@
+// The start: loads the main scene, runs the player loop and reads typed commands, one a line:
+//   Component.Method args   calls the handler on the scene's object, as the UI element wired to it would
+//   show path               prints a value as JSON, e.g. show ProjectController.actualProject.name
+//   frames N                runs N frames
+//   quit                    ends the app
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+public static class Program
+{
+    public static int Main(string[] args)
+    {
+        CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
+        string data = Path.Combine(Directory.GetCurrentDirectory(), "userdata");
+        for (int i = 0; i + 1 < args.Length; i++)
+        {
+            if (args[i] == "--data") data = args[++i];
+        }
+        Start(data);
+        Console.WriteLine(FirstScreen());
+        string line;
+        while ((line = Console.ReadLine()) != null)
+        {
+            if (line.Trim() == "quit") break;
+            var output = Execute(line);
+            if (output != null) Console.WriteLine(output);
+        }
+        Quit();
+        return 0;
+    }
+
+    // loads the scene and runs frames until the launch fade has ended and the start has settled
+    public static void Start(string dataFolder)
+    {
+        Application.dataFolder = Path.GetFullPath(dataFolder);
+        Directory.CreateDirectory(Application.dataFolder);
+        Scene.Load();
+        var launch = Scene.Get<AppLaunch>();
+        for (int i = 0; i < 2000 && launch.LaunchCanvas.activeSelf; i++) Runtime.Frame();
+        Settle();
+    }
+
+    public static void Quit() => Runtime.Quit();
+
+    public static string FirstScreen()
+    {
+        var intro = Scene.Get<Intro>();
+        return "version choice " + (intro.VersionUI.activeSelf ? "shown" : "hidden")
+            + ", language " + LanguageController.Instance.GetKey()
+            + ", sign-in button: " + intro.LoginText.text
+            + ", projects: " + ProjectController.Instance.AllProjects.Count;
+    }
+
+    // runs frames until the loading tasks settle
+    public static void Settle(int minFrames = 3)
+    {
+        for (int i = 0; i < 3000; i++)
+        {
+            Runtime.Frame();
+            bool busy = ProjectController.Instance != null && ProjectController.Instance.taskCounter > 0;
+            if (i + 1 >= minFrames && !busy) return;
+            if (busy) Thread.Sleep(1);
+        }
+    }
+
+    public static string Execute(string line)
+    {
+        line = line.Trim();
+        if (line.Length == 0 || line.StartsWith("#")) return null;
+        var space = line.IndexOf(' ');
+        var head = space < 0 ? line : line.Substring(0, space);
+        var rest = space < 0 ? "" : line.Substring(space + 1).Trim();
+        try
+        {
+            switch (head)
+            {
+                case "show": return Show(rest);
+                case "frames":
+                    for (int i = int.Parse(rest); i > 0; i--) Runtime.Frame();
+                    return null;
+                default:
+                    Call(head, rest);
+                    Settle();
+                    return null;
+            }
+        }
+        catch (Exception e)
+        {
+            Debug.LogException(e is TargetInvocationException t ? t.InnerException : e);
+            return null;
+        }
+    }
+
+    static void Call(string head, string rest)
+    {
+        var dot = head.LastIndexOf('.');
+        var target = Root(head.Substring(0, dot)) ?? throw new ArgumentException("no object " + head.Substring(0, dot));
+        var name = head.Substring(dot + 1);
+        var args = Tokens(rest).ToList();
+        var methods = target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
+            .Where(m => m.Name == name && m.GetParameters().Length >= args.Count
+                        && m.GetParameters().Skip(args.Count).All(p => p.IsOptional)).ToList();
+        if (methods.Count == 0) throw new MissingMethodException(target.GetType().Name, name);
+        foreach (var m in methods.OrderBy(m => m.GetParameters().Length))
+        {
+            object[] values;
+            try
+            {
+                var ps = m.GetParameters();
+                values = ps.Select((p, i) => i < args.Count ? Convert(args[i], p.ParameterType) : p.DefaultValue).ToArray();
+            }
+            catch (Exception) { continue; }
+            m.Invoke(target, values);
+            return;
+        }
+        throw new ArgumentException("arguments do not fit " + head);
+    }
+
+    // whitespace-separated JSON values; a bare word is a string
+    static IEnumerable<JToken> Tokens(string text)
+    {
+        int pos = 0;
+        while (pos < text.Length)
+        {
+            while (pos < text.Length && char.IsWhiteSpace(text[pos])) pos++;
+            if (pos >= text.Length) yield break;
+            int end = pos, depth = 0;
+            bool quoted = false;
+            for (; end < text.Length; end++)
+            {
+                char c = text[end];
+                if (quoted) { if (c == '\\') end++; else if (c == '"') quoted = false; }
+                else if (c == '"') quoted = true;
+                else if (c == '[' || c == '{') depth++;
+                else if (c == ']' || c == '}') depth--;
+                else if (char.IsWhiteSpace(c) && depth == 0) break;
+            }
+            var word = text.Substring(pos, end - pos);
+            JToken token;
+            try { token = JToken.Parse(word); } catch (JsonReaderException) { token = new JValue(word); }
+            yield return token;
+            pos = end;
+        }
+    }
+
+    static object Convert(JToken token, Type type)
+    {
+        if (type == typeof(string)) return token.Type == JTokenType.String ? (string)token : token.ToString(Formatting.None);
+        if (type.IsEnum) return token.Type == JTokenType.String ? Enum.Parse(type, (string)token) : Enum.ToObject(type, (int)token);
+        if (type == typeof(object[]) || type == typeof(object)) return Plain(token);
+        if (token.Type == JTokenType.String && type != typeof(string)) throw new FormatException();
+        return token.ToObject(type);
+    }
+
+    // JSON arrays as the UI items send them: whole numbers as int, other numbers as float
+    static object Plain(JToken token)
+    {
+        switch (token.Type)
+        {
+            case JTokenType.Array: return token.Select(Plain).ToArray();
+            case JTokenType.Integer: return (int)token;
+            case JTokenType.Float: return (float)token;
+            case JTokenType.Boolean: return (bool)token;
+            case JTokenType.Null: return null;
+            default: return (string)token;
+        }
+    }
+
+    static object Root(string name)
+    {
+        var type = Scene.ControllerTypes.FirstOrDefault(t => t.Name == name) ?? typeof(ProjectController).Assembly.GetType(name);
+        if (type == null) return null;
+        return Scene.Get(type) ?? (object)Object.FindObjectsOfType(type, true).FirstOrDefault();
+    }
+
+    public static object Value(string path)
+    {
+        var parts = path.Split('.');
+        object value = Root(parts[0]) ?? throw new ArgumentException("no object " + parts[0]);
+        foreach (var part in parts.Skip(1))
+        {
+            var name = part;
+            var index = -1;
+            if (part.EndsWith("]"))
+            {
+                var open = part.IndexOf('[');
+                index = int.Parse(part.Substring(open + 1, part.Length - open - 2));
+                name = part.Substring(0, open);
+            }
+            var type = value.GetType();
+            var flags = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.FlattenHierarchy;
+            MemberInfo member = (MemberInfo)type.GetField(name, flags) ?? type.GetProperty(name, flags)
+                ?? throw new ArgumentException(type.Name + " has no " + name);
+            value = member is FieldInfo f ? f.GetValue(value) : ((PropertyInfo)member).GetValue(value);
+            if (index >= 0) value = ((IList)value)[index];
+        }
+        return value;
+    }
+
+    static string Show(string path) => JsonConvert.SerializeObject(Value(path), new JsonSerializerSettings
+    {
+        ReferenceLoopHandling = ReferenceLoopHandling.Ignore,
+        Converters = { new EngineValues() }
+    });
+
+    // engine objects print as their name, engine value types as their text
+    class EngineValues : JsonConverter
+    {
+        public override bool CanConvert(Type t) => typeof(Object).IsAssignableFrom(t) || t.Assembly == typeof(Object).Assembly && t.IsValueType && !t.IsEnum && !t.IsPrimitive && t != typeof(Vector3Int);
+        public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer) =>
+            writer.WriteValue(value is Object o ? (o ? o.name : null) : value.ToString());
+        public override object ReadJson(JsonReader reader, Type t, object existing, JsonSerializer serializer) => throw new NotSupportedException();
+    }
+}

@@ -1,0 +1,6 @@
+public enum Category
+{
+    Terrazzas,
+    Sempras,
+    Pure
+}

@@ -1,0 +1,10 @@
+public class PillarTypes
+{
+    public class TerrazzaPillars
+    {
+        public enum Types
+        {
+            Normal = 0
+        }
+    }
+}
