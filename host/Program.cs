@@ -20,7 +20,6 @@ public static class Program
 {
     public static int Main(string[] args)
     {
-        CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
         string data = Path.Combine(Directory.GetCurrentDirectory(), "userdata");
         for (int i = 0; i + 1 < args.Length; i++)
         {
@@ -36,7 +35,7 @@ public static class Program
             if (output != null) Console.WriteLine(output);
         }
         Quit();
-        return 0;
+        return Runtime.errors.Count == 0 ? 0 : 1;
     }
 
     // loads the scene and runs frames until the launch fade has ended and the start has settled

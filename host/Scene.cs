@@ -45,7 +45,12 @@ public static class Scene
         ["ProjectController.FreeCameraScript"] = "@MainCamera",
         ["ProjectController.ProjectName"] = "LanguageEntry",
         ["ProjectController.ProjectPrefab"] = "prefab UIProject",
+        ["UIProject.Icons"] = "1",
+        ["UIProject.Names"] = "1",
         ["LanguageController.LanguageToggles"] = "4",
+        ["ProjectController.AppVersion"] = "key:version",
+        ["Carousel.Dots"] = "4",
+        ["Carousel.Content"] = "children:5",
     };
 
     static readonly Dictionary<string, string> Shared = new Dictionary<string, string>
@@ -55,6 +60,7 @@ public static class Scene
 
     static readonly Dictionary<Type, Component> instances = new Dictionary<Type, Component>();
     static readonly Dictionary<string, GameObject> shared = new Dictionary<string, GameObject>();
+    static readonly Dictionary<GameObject, string> keys = new Dictionary<GameObject, string>();
 
     public static T Get<T>() where T : Component => (T)instances[typeof(T)];
     public static Component Get(Type type) => instances.TryGetValue(type, out var c) ? c : null;
@@ -66,6 +72,7 @@ public static class Scene
         PlayerPrefs.Reload();
         instances.Clear();
         shared.Clear();
+        keys.Clear();
         Runtime.loading = true;
         var objects = Controllers.ToDictionary(t => t, t => new GameObject(t.Name));
         foreach (var type in Controllers)
@@ -160,10 +167,13 @@ public static class Scene
             else if (w.StartsWith("layer:")) go.layer = int.Parse(w.Substring(6));
             else if (w == "inactive") go.SetActive(false);
             else if (w.StartsWith("tabs:")) Tabs(go, int.Parse(w.Substring(5)), depth);
+            else if (w.StartsWith("children:")) Children(go, w.Substring(9).Split(':'), depth);
+            else if (w.StartsWith("key:")) keys[go] = w.Substring(4);
             else if (FindType(w) is Type t) Enlist(t);
         }
         var components = types.Select(t => t == typeof(Transform) ? go.transform : go.GetComponent(t) ?? go.AddComponent(t)).ToList();
         foreach (var c in components) Fill(c, depth + 1);
+        if (keys.TryGetValue(go, out var key)) go.GetComponent<LanguageEntry>().key = key;
     }
 
     // header buttons and their contents, as InspectorSwitcher finds them among its children
@@ -175,6 +185,18 @@ public static class Scene
             child.AddComponent<RectTransform>();
             child.transform.SetParent(go.transform, false);
             Build(child, typeof(GameObject), new[] { i < n ? "Button" : "VerticalLayoutGroup" }, depth + 1);
+        }
+    }
+
+    // N children, each with the components named after the count (children:N:Type:Type)
+    static void Children(GameObject go, string[] spec, int depth)
+    {
+        for (int i = 0; i < int.Parse(spec[0]); i++)
+        {
+            var child = new GameObject(go.name + " " + i);
+            child.AddComponent<RectTransform>();
+            child.transform.SetParent(go.transform, false);
+            Build(child, typeof(GameObject), spec.Skip(1), depth + 1);
         }
     }
 

@@ -11,7 +11,7 @@ public abstract class AppTest : IDisposable
 {
     protected readonly string data = Directory.CreateTempSubdirectory("app").FullName;
 
-    protected string Files => Application.persistentDataPath;
+    protected string Files => Directory.CreateDirectory(Path.Combine(data, "persistent")).FullName;
 
     protected void Start() => Program.Start(data);
 
