@@ -2,6 +2,7 @@
 //   Component.Method args   calls the handler on the scene's object, as the UI element wired to it would
 //   show path               prints a value as JSON, e.g. show ProjectController.actualProject.name
 //   frames N                runs N frames
+//   input ...               sets the input state for the next frame (see SetInput)
 //   quit                    ends the app
 using System;
 using System.Collections;
@@ -14,6 +15,7 @@ using System.Threading;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
+using UnityEngine.Networking;
 using Object = UnityEngine.Object;
 
 public static class Program
@@ -21,11 +23,15 @@ public static class Program
     public static int Main(string[] args)
     {
         string data = Path.Combine(Directory.GetCurrentDirectory(), "userdata");
+        int signIn = 0;
         for (int i = 0; i + 1 < args.Length; i++)
         {
             if (args[i] == "--data") data = args[++i];
+            else if (args[i] == "--signin-standin") signIn = int.Parse(args[++i]);
+            else if (args[i] == "--host") { var map = args[++i].Split('='); UnityWebRequest.hosts[map[0]] = map[1]; }
         }
         Start(data);
+        if (signIn > 0) SignInStandIn(signIn);
         Console.WriteLine(FirstScreen());
         string line;
         while ((line = Console.ReadLine()) != null)
@@ -50,6 +56,13 @@ public static class Program
     }
 
     public static void Quit() => Runtime.Quit();
+
+    // the sign-in stand-in (it always refuses) on 127.0.0.1:port, the sign-in URL's host mapped to it
+    public static void SignInStandIn(int port)
+    {
+        StandIns.SignInStandIn.Start(port);
+        UnityWebRequest.hosts[new Uri((string)Value("LoginManager.loginUrl")).Host] = "127.0.0.1:" + port;
+    }
 
     public static string FirstScreen()
     {
@@ -87,10 +100,13 @@ public static class Program
                 case "frames":
                     for (int i = int.Parse(rest); i > 0; i--) Runtime.Frame();
                     return null;
-                default:
-                    Call(head, rest);
-                    Settle();
+                case "input":
+                    SetInput(rest.Split(' ', StringSplitOptions.RemoveEmptyEntries));
                     return null;
+                default:
+                    var result = Call(head, rest);
+                    Settle();
+                    return result is string || result is ValueType ? JsonConvert.SerializeObject(result) : null;
             }
         }
         catch (Exception e)
@@ -100,10 +116,30 @@ public static class Program
         }
     }
 
-    static void Call(string head, string rest)
+    // input key K (pressed and released), input down K / up K (held from / released at the next frame;
+    // K a KeyCode name or a mouse button number), input mouse X Y, input axis NAME V, input screen W H
+    static void SetInput(string[] w)
+    {
+        bool button = w.Length > 1 && int.TryParse(w[1], out _);
+        switch (w[0])
+        {
+            case "key": var k = Enum.Parse<KeyCode>(w[1]); Input.keysDown.Add(k); Input.keysUp.Add(k); break;
+            case "down" when button: Input.buttons.Add(int.Parse(w[1])); Input.buttonsDown.Add(int.Parse(w[1])); break;
+            case "up" when button: Input.buttons.Remove(int.Parse(w[1])); Input.buttonsUp.Add(int.Parse(w[1])); break;
+            case "down": Input.keys.Add(Enum.Parse<KeyCode>(w[1])); Input.keysDown.Add(Enum.Parse<KeyCode>(w[1])); break;
+            case "up": Input.keys.Remove(Enum.Parse<KeyCode>(w[1])); Input.keysUp.Add(Enum.Parse<KeyCode>(w[1])); break;
+            case "mouse": Input.mouse = new Vector3(float.Parse(w[1], CultureInfo.InvariantCulture), float.Parse(w[2], CultureInfo.InvariantCulture), 0); break;
+            case "axis": Input.axes[string.Join(" ", w[1..^1])] = float.Parse(w[^1], CultureInfo.InvariantCulture); break;
+            case "screen": Screen.width = int.Parse(w[1]); Screen.height = int.Parse(w[2]); break;
+            default: throw new ArgumentException("input " + string.Join(" ", w));
+        }
+    }
+
+    // the target may be a path (e.g. MenuSwitcher.Buttons[1].onClick.Invoke); a handler's return value is printed
+    static object Call(string head, string rest)
     {
         var dot = head.LastIndexOf('.');
-        var target = Root(head.Substring(0, dot)) ?? throw new ArgumentException("no object " + head.Substring(0, dot));
+        var target = Value(head.Substring(0, dot));
         var name = head.Substring(dot + 1);
         var args = Tokens(rest).ToList();
         var methods = target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
@@ -119,8 +155,7 @@ public static class Program
                 values = ps.Select((p, i) => i < args.Count ? Convert(args[i], p.ParameterType) : p.DefaultValue).ToArray();
             }
             catch (Exception) { continue; }
-            m.Invoke(target, values);
-            return;
+            return m.Invoke(target, values);
         }
         throw new ArgumentException("arguments do not fit " + head);
     }
@@ -198,9 +233,12 @@ public static class Program
             }
             var type = value.GetType();
             var flags = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.FlattenHierarchy;
-            MemberInfo member = (MemberInfo)type.GetField(name, flags) ?? type.GetProperty(name, flags)
-                ?? throw new ArgumentException(type.Name + " has no " + name);
-            value = member is FieldInfo f ? f.GetValue(value) : ((PropertyInfo)member).GetValue(value);
+            MemberInfo member = (MemberInfo)type.GetField(name, flags) ?? type.GetProperty(name, flags);
+            // on an object, a component type name reads that component (e.g. Searcher.ColorList[1].button.ColorFabricButton)
+            var go = (value as Component)?.gameObject ?? value as GameObject;
+            var ct = member == null && go != null ? typeof(ProjectController).Assembly.GetType(name) ?? typeof(Object).Assembly.GetTypes().FirstOrDefault(t => t.Name == name && typeof(Component).IsAssignableFrom(t)) : null;
+            if (member == null && ct == null) throw new ArgumentException(type.Name + " has no " + name);
+            value = ct != null ? go.GetComponent(ct) : member is FieldInfo f ? f.GetValue(value) : ((PropertyInfo)member).GetValue(value);
             if (index >= 0) value = ((IList)value)[index];
         }
         return value;

@@ -25,6 +25,7 @@ public static class Scene
         typeof(LoginManager), typeof(PartnerSearch), typeof(Carousel), typeof(Intro), typeof(AppLaunch),
         typeof(CheckSreenResolution), typeof(TabInput), typeof(Spin), typeof(LookAtMe), typeof(HomeDistributor),
         typeof(CanvasSampleOpenFileImage), typeof(CanvasSampleOpenFileText), typeof(CanvasSampleOpenFileTextMultiple),
+        typeof(ToggleGraphic), typeof(UnityEngine.EventSystems.EventSystem),
     };
 
     // Type.field -> words: a number is an array length, "prefab" builds an asset outside the scene,
@@ -51,11 +52,224 @@ public static class Scene
         ["ProjectController.AppVersion"] = "key:version",
         ["Carousel.Dots"] = "4",
         ["Carousel.Content"] = "children:5",
+        // issue 6: awnings
+        ["AwningsController.AwningPrefabs"] = "7 prefab AwningVariables",
+        ["AwningsController.AwningPrefabs[0]"] = "AwningVariables.CenterParts=2",
+        ["AwningsController.AwningPrefabs[4]"] = "AwningVariables.CenterParts=2",
+        ["AwningsController.AwningPrefabs[5]"] = "AwningVariables.CenterParts=2",
+        ["AwningsController.AwningPrefabs[6]"] = "AwningVariables.CenterParts=2",
+        ["Awnings"] = "on:AwningsController",
+        ["AwningsController.AwningIcons"] = "7",
+        ["AwningsController.PergolaIcons"] = "1",
+        ["AwningsController.AwningParts"] = "1",
+        ["AwningsController.GroupParent"] = "VerticalLayoutGroup",
+        ["AwningsController.GroupPrefab"] = "prefab UIGroup",
+        ["UIGroup.ProductPrefab"] = "prefab UIProduct",
+        ["AwningsController.AwningDimensions"] = "1",
+        ["Awnings.LeftArms"] = "2",
+        ["Awnings.RightArms"] = "2",
+        ["AwningsArm.ArmBarPrefab"] = "prefab MeshRenderer",
+        ["Awnings.FrontFabrics"] = "1 MeshFilter",
+        ["Awnings.BackFabrics"] = "1 MeshFilter",
+        ["Awnings.Dimensions"] = "1",
+        ["Dimensioning.ArrowLinePositions"] = "2",
+        ["LedController.LedPrefab"] = "prefab AddOnSwitcher",
+        ["AwningVariables.RotaryParts"] = "5",
+        ["AwningVariables.ScaleWithParts"] = "1",
+        ["AwningVariables.ScaleDepthParts"] = "1",
+        ["AwningVariables.FabricPositions"] = "4",
+        ["AwningVariables.LedBars"] = "1",
+        ["AwningVariables.RoofParts"] = "1 inactive",
+        ["AwningVariables.Variants"] = "2",
+        ["Variant.Parts"] = "1",
+        ["AwningVariables.FrontLowRenderers"] = "1",
+        ["AwningVariables.VolantPlusSetters"] = "1",
+        ["VolantPlusSetter.PlusRenderers"] = "1",
+        ["VolantPlusSetter.MeshFilters"] = "2",
+        ["AwningVariables.Heatings"] = "1",
+        ["HeatingSwitcher.Heatings"] = "2",
+        ["Distributor.Centers"] = "5",
+        ["Distributor.AddOnObjects"] = "1",
+        ["ProjectController.FabricMaterials"] = "1",
+        ["ProjectController.VolantMaskMaterials"] = "1",
+        ["ProjectController.PlusFrontMaterials"] = "1",
+        ["ProjectController.PlusBackMaterials"] = "1",
+        ["ProjectController.VerticalMaterials"] = "3",
+        ["AwningInspector.BasicItems"] = "7",
+        ["AwningInspector.AppearanceItems"] = "12",
+        ["VolantController.VolantParent"] = "GridLayoutGroup",
+        ["VolantController.VolantPrefab"] = "prefab VolantButton",
+        ["VolantController.VolantSprites"] = "6",
+        ["VolantController.AlphaMasks"] = "6",
+        ["ColorFabricController.ColorGroupParent"] = "@ColorGroups",
+        ["Searcher.ColorContent"] = "@ColorGroups",
+        ["ColorFabricController.FabricGroupParent"] = "@FabricGroups",
+        ["Searcher.FabricContent"] = "@FabricGroups",
+        ["ColorFabricController.ColorFabricGroupPrefab"] = "prefab ColorFabricGroup",
+        ["ColorFabricGroup.ColorFabricPrefab"] = "prefab ColorFabricButton",
+        // my home, as StartConfiguration sets it up for an awning
+        ["MyHomeController.WallTextures"] = "3",
+        ["MyHomeController.GroundTextures"] = "3",
+        ["TextureGroup.textures"] = "2",
+        ["MyHomeController.BuildingSystems"] = "4",
+        // issue 4: app shell
+        ["Intro.LoginUI"] = "inactive",
+        ["MenuSwitcher.Buttons"] = "3",
+        ["MenuSwitcher.SwitchObjects"] = "3",
+        ["QualityManager.QualityToggles"] = "4",
+        ["InspectorItem.MainInput"] = "CharacterCheck",
+        ["InputField.placeholder"] = "Text",
+        ["LookAtMe.Me"] = "@MainCamera",
+        // issue 5: projects
+        ["UIProject.Selected"] = "inactive",
+        ["Intro.SaveLastProject"] = "inactive",
+        ["Intro.ActivesOnStart"] = "1",
+        ["Intro.InActivesOnStart"] = "1",
+        ["ExportInfo.TextPrefab"] = "prefab LanguageEntry",
+        ["PictureComposer.UserPrefab"] = "prefab PictureConfigButton",
+        ["PictureConfigButton.Labels"] = "1",
+        // issue 10: sharing
+        ["Sharing.Eye"] = "@MainCamera",
+        ["Sharing.ShareUI"] = "inactive",
+        ["Sharing.ShareThumbnails"] = "6 children:1:Button",
+        ["ExportInfo.EmptyLinePrefab"] = "prefab",
+        // issue 9: my home, decorations, click on 3D objects, photo montage (layers: 8 ground, 9 decorations, 10 pillars, 11 glazing)
+        ["MyHomeController.MyHomeObjects"] = "sphere:10000 layer:8",
+        ["MyHomeController.MainEye"] = "@MainCamera",
+        ["MyHomeController.DecoObjects"] = "2 prefab",
+        ["MyHomeController.DecoObjects[0]"] = "SphereCollider",
+        ["MyHomeController.DecoObjects[1]"] = "CapsuleCollider",
+        ["MyHomeController.DecoIcons"] = "2",
+        ["MyHomeController.DecoHandlerPrefab"] = "prefab DecoHandler layer:9",
+        ["DecoHandler.DecoCanvas"] = "Canvas",
+        ["DecoHandler.GroundMask"] = "mask:256",
+        ["MyHomeController.DecoPrefab"] = "prefab AddDecoButton",
+        ["SelectMenu.GroupPrefab"] = "prefab SelectGroup",
+        ["SelectGroup.SelectButtonPrefab"] = "prefab SelectButton",
+        ["SelectMenu.ContentParent"] = "VerticalLayoutGroup",
+        ["MyHomeInspector.MyHomeItems"] = "7",
+        ["ClickObject.Eye"] = "@MainCamera",
+        ["ClickObject.DefaultMask"] = "mask:512",
+        ["ClickObject.LayerMasks[0]"] = "mask:1024",
+        ["ClickObject.LayerMasks[1]"] = "mask:2048",
+        ["PictureComposer.Eye"] = "@MainCamera",
+        ["PictureComposer.PictureButtons"] = "4",
+        ["PictureComposer.Icons"] = "4",
+        ["PictureComposer.HelpSprites"] = "4",
+        ["PictureComposer.ExampleButtons"] = "3",
+        ["PictureComposer.Examples"] = "3",
+        // issue 7: patio roofs (per product: Systems, PillarSystems, singleFront)
+        ["TerrazzaController.TerrazzaPrefabs"] = "12 prefab Terrazzas",
+        ["TerrazzaController.TerrazzaPrefabs[1]"] = "Terrazzas.Systems=2 Terrazzas.PillarSystems=2",
+        ["TerrazzaController.TerrazzaPrefabs[2]"] = "Terrazzas.Systems=2 Terrazzas.singleFront=true",
+        ["TerrazzaController.TerrazzaPrefabs[3]"] = "Terrazzas.Systems=3 Terrazzas.singleFront=true",
+        ["TerrazzaController.TerrazzaPrefabs[10]"] = "Terrazzas.Systems=2 Terrazzas.singleFront=true",
+        ["TerrazzaController.TerrazzaPrefabs[11]"] = "Terrazzas.Systems=3 Terrazzas.singleFront=true",
+        ["TerrazzaController.SempraPrefabs"] = "12 prefab Terrazzas",
+        ["TerrazzaController.SempraPrefabs[1]"] = "Terrazzas.Systems=2 Terrazzas.PillarSystems=2",
+        ["TerrazzaController.SempraPrefabs[2]"] = "Terrazzas.Systems=2 Terrazzas.singleFront=true",
+        ["TerrazzaController.SempraPrefabs[3]"] = "Terrazzas.Systems=3 Terrazzas.singleFront=true",
+        ["TerrazzaController.SempraPrefabs[10]"] = "Terrazzas.Systems=2 Terrazzas.singleFront=true",
+        ["TerrazzaController.SempraPrefabs[11]"] = "Terrazzas.Systems=3 Terrazzas.singleFront=true",
+        ["TerrazzaController.PurePrefabs"] = "1 prefab Terrazzas",
+        ["TerrazzaController.PergolaPrefabs"] = "1 prefab Terrazzas",
+        ["TerrazzaController.PergolaPrefabs[0]"] = "Terrazzas.PillarSystems=0 Terrazzas.PVSystems=9 Terrazzas.Housing=1 Terrazzas.ube=none",
+        ["PVSystem.objects"] = "1",
+        ["MenuSwitcher.SpecialItemsItems"] = "1",
+        ["ShadowingController.PlazaVivaCombis"] = "9",
+        ["ShadowingController.PlazaVivaParent"] = "GridLayoutGroup",
+        ["ShadowingController.PlazaVivaPrefab"] = "prefab VolantButton",
+        ["TerrazzaController.TerrazzaIcons"] = "12",
+        ["TerrazzaController.SempraIcons"] = "12",
+        ["TerrazzaController.TerrazzaGroupIcons"] = "2",
+        ["TerrazzaController.SempraGroupIcons"] = "2",
+        ["TerrazzaController.PureGroupIcons"] = "1",
+        ["TerrazzaController.PureIcons"] = "1",
+        ["TerrazzaController.GroupParent"] = "VerticalLayoutGroup",
+        ["TerrazzaController.GroupPrefab"] = "prefab UIGroup",
+        ["Terrazzas.Systems"] = "1",
+        ["Terrazzas.PillarSystems"] = "1",
+        ["Terrazzas.Dimensions"] = "1",
+        ["Terrazzas.Standards"] = "1",
+        ["Terrazzas.Specials"] = "1",
+        ["FormObject.objects"] = "1",
+        ["Terrazzas.StripeRoofOns"] = "1",
+        ["Terrazzas.StripeRoofOffs"] = "1",
+        ["Terrazzas.AreaLights"] = "1",
+        ["VerticalShadow.oneFronts"] = "2",
+        ["VerticalShadow.twoFronts"] = "2",
+        ["VerticalShadow.oneExtenderFronts"] = "1",
+        ["VerticalShadow.twoExtenderFronts"] = "1",
+        ["VerticalShadow.VertiPlusSetter"] = "1",
+        ["Verticaller"] = "Extender",
+        ["Verticaller.Second"] = "none",
+        ["Verticaller.VerticalObjects"] = "3",
+        ["VerticalObject.mainObjects"] = "1",
+        ["VerticalObject.formObjects"] = "2",
+        ["TerrazzaUBE.UbeSystems"] = "5",
+        ["TerrazzaSystem.transform"] = "up",
+        ["TerrazzaSystem.rotationPivots"] = "1",
+        ["TerrazzaSystem.parts"] = "1",
+        ["TerrazzaSystem.heatings"] = "1",
+        ["TerrazzaSystem.distributedRoofBars"] = "Distributor.Centers=24",
+        ["TerrazzaSystem.distributedLeds"] = "1 Distributor.AddOnSwitchers=1",
+        ["TerrazzaSystem.sObjects"] = "1",
+        ["TerrazzaSystem.lObjects"] = "1",
+        ["TerrazzaSystem.distributedDesignLeds"] = "1",
+        ["TerrazzaSystem.distributedHeatingsBack"] = "1",
+        ["TerrazzaSystem.distributedHeatingsFront"] = "1",
+        ["TerrazzaSystem.Toppers"] = "1",
+        ["TerrazzaSystem.Subbers"] = "1",
+        ["TerrazzaSystem.Dimensions"] = "1",
+        ["Shadower.ShadowObjects"] = "1",
+        ["WallController.Walls"] = "3 MeshRenderer",
+        ["SystemRoof.MainGlasses"] = "8",
+        ["SystemRoof.Vents"] = "8",
+        ["SystemRoof.VentLasts"] = "8",
+        ["SystemRoof.VentScalers"] = "8",
+        ["SystemRoof.VentToggles"] = "8 ToggleGraphic children:1:Toggle",
+        ["PartScaler.Firsts"] = "1",
+        ["PartScaler.Lasts"] = "1",
+        ["PartScaler.Scalers"] = "1",
+        ["RoofBarAdder.System"] = "up",
+        ["RoofBarAdder.RoofBarInfos"] = "1",
+        ["PillarSystem.PillarSetters"] = "8",
+        ["PillarSetter.thisTransform"] = "up",
+        ["PillarSetter.pillarTypes"] = "2",
+        ["PillarType.meshes"] = "3",
+        ["PillarType.discharges"] = "1",
+        ["PillarType.noDischarges"] = "1",
+        ["PillarSetter.LedCombis"] = "2",
+        ["Combination.objects"] = "1",
+        ["ProjectController.TopMaterials"] = "3",
+        ["ProjectController.SubMaterials"] = "3",
+        ["UbeInspector.Headers"] = "5",
+        ["UbeInspector.Contents"] = "5",
+        ["ShadowingInspector.Headers"] = "5",
+        ["ShadowingInspector.Contents"] = "5",
+        ["ShadowingInspector.SubItems"] = "1",
+        ["ShadowingInspector.TopItems"] = "1",
+        ["UbeInspector.MiddleOneItems"] = "1",
+        ["ColorFabricController.DecorSprites"] = "6",
+        ["PillarInspector.PillarUI"] = "inactive",
+        ["PillarInspector.PillarItems"] = "4",
+        ["ClickObject.LayerMasks"] = "2",
+        ["TerrazzaInspector.Headers"] = "9",
+        ["TerrazzaInspector.Contents"] = "9",
+        ["TerrazzaInspector.BasicItems"] = "13",
+        ["TerrazzaInspector.PillarItems"] = "7",
+        ["TerrazzaInspector.RoofframeItems"] = "3",
+        ["TerrazzaInspector.ProductModelItems"] = "2",
+        ["TerrazzaInspector.AddOnItems"] = "37",
+        ["TerrazzaInspector.WallItems"] = "3",
+        ["TerrazzaInspector.RoofItems"] = "3",
     };
 
     static readonly Dictionary<string, string> Shared = new Dictionary<string, string>
     {
         ["MainCamera"] = "Camera FreeCamera tag:MainCamera",
+        ["ColorGroups"] = "RectTransform VerticalLayoutGroup",
+        ["FabricGroups"] = "RectTransform",
     };
 
     static readonly Dictionary<Type, Component> instances = new Dictionary<Type, Component>();
@@ -74,16 +288,23 @@ public static class Scene
         shared.Clear();
         keys.Clear();
         Runtime.loading = true;
-        var objects = Controllers.ToDictionary(t => t, t => new GameObject(t.Name));
+        // each on a RectTransform, as the UI under a canvas is (InspectorSwitcher sizes its parent's)
+        // "on:Type" as a controller's row puts it on that (earlier) controller's object
+        var objects = new Dictionary<Type, GameObject>();
+        foreach (var t in Controllers)
+            objects[t] = Row(t.Name).Split(' ').FirstOrDefault(w => w.StartsWith("on:")) is string on ? objects[FindType(on.Substring(3))] : new GameObject(t.Name);
+        foreach (var go in objects.Values.Distinct()) go.AddComponent<RectTransform>();
         foreach (var type in Controllers)
             instances[type] = objects[type].AddComponent(type);
         foreach (var type in Controllers)
             Build(objects[type], type, new string[0], 0);
-        new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
         Runtime.EndLoad();
     }
 
-    static string Row(string key) => Table.TryGetValue(key, out var row) ? row : "";
+    // rows set for one placeholder's subtree by its words "Type.field=words" (commas for spaces)
+    static readonly Dictionary<string, string> scoped = new Dictionary<string, string>();
+
+    static string Row(string key) => scoped.TryGetValue(key, out var row) || Table.TryGetValue(key, out row) ? row : "";
 
     static IEnumerable<FieldInfo> SerializedReferences(Type type)
     {
@@ -95,31 +316,60 @@ public static class Scene
     }
 
     // fills the serialized references of a component as Unity's scene file would
-    static void Fill(Component owner, int depth)
+    static void Fill(Component owner, int depth, object target = null)
     {
-        Runtime.ApplyDefaults(owner);
-        if (owner is Renderer renderer && renderer.sharedMaterial == null) renderer.sharedMaterial = (Material)Asset(typeof(Material), owner.name);
-        if (owner is MeshFilter filter && filter.sharedMesh == null) filter.sharedMesh = Quad();
-        var type = owner.GetType();
+        if (target == null)
+        {
+            Runtime.ApplyDefaults(owner);
+            if (owner is Renderer renderer && renderer.sharedMaterial == null) renderer.sharedMaterial = (Material)Asset(typeof(Material), owner.name);
+            if (owner is MeshFilter filter && filter.sharedMesh == null) filter.sharedMesh = Quad();
+        }
+        target = target ?? owner;
+        var type = target.GetType();
         foreach (var f in SerializedReferences(type))
         {
             var key = type.Name + "." + f.Name;
             var ft = f.FieldType;
-            if (ft.IsArray && typeof(Object).IsAssignableFrom(ft.GetElementType()))
+            var et = ft.GetElementType();
+            if (ft.IsArray && typeof(Object).IsAssignableFrom(et))
             {
-                var words = Row(key).Split(' ', StringSplitOptions.RemoveEmptyEntries);
-                int n = words.Select(w => int.TryParse(w, out var k) ? k : -1).FirstOrDefault(k => k >= 0);
-                var array = Array.CreateInstance(ft.GetElementType(), n);
+                int n = Length(key);
+                var array = Array.CreateInstance(et, n);
                 for (int i = 0; i < n; i++)
-                    array.SetValue(Make(ft.GetElementType(), f.Name + "[" + i + "]", Row(key), owner, depth), i);
-                f.SetValue(owner, array);
+                    array.SetValue(Make(et, f.Name + "[" + i + "]", Row(key) + " " + Row(key + "[" + i + "]"), owner, depth), i);
+                f.SetValue(target, array);
             }
-            else if (typeof(Object).IsAssignableFrom(ft) && f.GetValue(owner) as Object == null)
-                f.SetValue(owner, Make(ft, f.Name, Row(key), owner, depth));
+            else if (typeof(Object).IsAssignableFrom(ft) && f.GetValue(target) as Object == null)
+                f.SetValue(target, Make(ft, f.Name, Row(key), owner, depth));
             else if (ft == typeof(AnimationCurve))
-                f.SetValue(owner, new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 1)));
+                f.SetValue(target, new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 1)));
+            else if (ft == typeof(LayerMask))
+                f.SetValue(target, Mask(Row(key)));
+            else if ((ft.IsPrimitive || ft.IsEnum) && Row(key) != "")
+                f.SetValue(target, ft.IsEnum ? Enum.Parse(ft, Row(key)) : Convert.ChangeType(Row(key), ft, System.Globalization.CultureInfo.InvariantCulture));
+            // a [Serializable] class of the scripts: its references filled in turn
+            else if (!ft.IsArray && ft.IsSerializable && ft.Assembly == typeof(ProjectController).Assembly && f.GetValue(target) is object value && !ft.IsEnum)
+                Fill(owner, depth, value);
+            // an array of [Serializable] classes or of values with a length in the table: each element filled in turn
+            else if (ft.IsArray && (et.IsValueType || et.IsSerializable && et != typeof(string)) && Length(key) > 0)
+            {
+                var array = Array.CreateInstance(et, Length(key));
+                for (int i = 0; i < array.Length; i++)
+                {
+                    var element = et == typeof(LayerMask) ? Mask(Row(key + "[" + i + "]")) : Activator.CreateInstance(et, true);
+                    Fill(owner, depth, element);
+                    array.SetValue(element, i);
+                }
+                f.SetValue(target, array);
+            }
         }
     }
+
+    // "mask:N" in a LayerMask field's row: the mask's bits (Unity's serialized value)
+    static LayerMask Mask(string row) => row.Split(' ').Where(w => w.StartsWith("mask:")).Select(w => int.Parse(w.Substring(5))).FirstOrDefault();
+
+    static int Length(string key) =>
+        Row(key).Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(w => int.TryParse(w, out var k) ? k : -1).FirstOrDefault(k => k >= 0);
 
     static Object Make(Type type, string name, string row, Component owner, int depth)
     {
@@ -128,7 +378,9 @@ public static class Scene
         var sharedName = words.FirstOrDefault(w => w.StartsWith("@"));
         if (sharedName != null) return Pick(SharedObject(sharedName.Substring(1)), type);
         if (!typeof(Component).IsAssignableFrom(type) && type != typeof(GameObject)) return Asset(type, name);
-        if (depth > 4) return null;
+        if (words.Contains("up")) return Up(owner.transform, type);
+        if (words.Contains("none")) return null;
+        if (depth > 6) return null;
         bool prefab = words.Contains("prefab");
         bool wasAssets = Runtime.creatingAssets;
         Runtime.creatingAssets = prefab || wasAssets;
@@ -136,7 +388,7 @@ public static class Scene
         go.AddComponent<RectTransform>();
         if (!prefab) go.transform.SetParent(owner.transform, false);
         Runtime.creatingAssets = wasAssets;
-        Build(go, type, words, depth);
+        Build(go, type, words, prefab ? 0 : depth);
         return Pick(go, type);
     }
 
@@ -151,6 +403,12 @@ public static class Scene
     // a placeholder object with its components (and what the table adds to each), each filled in turn
     static void Build(GameObject go, Type type, IEnumerable<string> words, int depth)
     {
+        var saved = new Stack<(string, string)>();
+        foreach (var p in words.Where(w => w.Contains('=')).Select(w => w.Split('=')))
+        {
+            saved.Push((p[0], scoped.TryGetValue(p[0], out var old) ? old : null));
+            scoped[p[0]] = p[1].Replace(',', ' ');
+        }
         var todo = new Queue<string>(words);
         var types = new List<Type>();
         void Enlist(Type t)
@@ -165,6 +423,8 @@ public static class Scene
             var w = todo.Dequeue();
             if (w.StartsWith("tag:")) go.tag = w.Substring(4);
             else if (w.StartsWith("layer:")) go.layer = int.Parse(w.Substring(6));
+            // "sphere:R": a sphere collider of radius R whose top is at the object, a ground the raycast can hit
+            else if (w.StartsWith("sphere:")) { var s = go.AddComponent<SphereCollider>(); s.radius = float.Parse(w.Substring(7)); s.center = Vector3.down * s.radius; }
             else if (w == "inactive") go.SetActive(false);
             else if (w.StartsWith("tabs:")) Tabs(go, int.Parse(w.Substring(5)), depth);
             else if (w.StartsWith("children:")) Children(go, w.Substring(9).Split(':'), depth);
@@ -174,6 +434,8 @@ public static class Scene
         var components = types.Select(t => t == typeof(Transform) ? go.transform : go.GetComponent(t) ?? go.AddComponent(t)).ToList();
         foreach (var c in components) Fill(c, depth + 1);
         if (keys.TryGetValue(go, out var key)) go.GetComponent<LanguageEntry>().key = key;
+        foreach (var (k, old) in saved)
+            if (old == null) scoped.Remove(k); else scoped[k] = old;
     }
 
     // header buttons and their contents, as InspectorSwitcher finds them among its children
@@ -199,6 +461,9 @@ public static class Scene
             Build(child, typeof(GameObject), spec.Skip(1), depth + 1);
         }
     }
+
+    // the nearest object from the owner up its parents that carries the type ("up")
+    static Object Up(Transform t, Type type) => t == null ? null : Pick(t.gameObject, type) ?? Up(t.parent, type);
 
     static Object Pick(GameObject go, Type type) =>
         type == typeof(GameObject) ? go : type == typeof(Transform) ? go.transform : (Object)go.GetComponent(type);

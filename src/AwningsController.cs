@@ -1006,7 +1006,7 @@ public class AwningsController : MonoBehaviour
 
                     if (ProjectController.Instance.actualProject.awning.width.z > maxWidth)
                     {
-                        ProjectController.Instance.basicsClamped.Add(0);
+                        ProjectController.Instance.basicsClamped.Add(1);
                         ProjectController.Instance.actualProject.awning.width.z = maxWidth;
                     }
                 }

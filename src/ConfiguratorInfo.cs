@@ -445,7 +445,7 @@ public class ExportInfo:MonoBehaviour
 
         string projectName = "";
 
-        if (!string.IsNullOrEmpty(ProjectController.Instance.actualProject.name) && ProjectController.Instance.actualProject.name != ProjectController.Instance.autosaveFileName)
+        if (!string.IsNullOrEmpty(ProjectController.Instance.actualProject.name) && ProjectController.Instance.actualProject.name.ToLower() != ProjectController.Instance.autosaveFileName)
         {
             projectName = ProjectController.Instance.actualProject.name;
         }

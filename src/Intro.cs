@@ -164,6 +164,7 @@ public class Intro : MonoBehaviour
         PlayerPrefs.Save();
 
         ProjectController.Instance.customerVersion = version;
+        ProjectController.Instance.retailerSignedIn = version == 1;
 
         if (version == 0)
         {

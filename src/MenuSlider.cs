@@ -39,7 +39,7 @@ public class MenuSlider : MonoBehaviour
             targetX = maxX;
             isMax = true;
         }
-        StartCoroutine("SlideCo", targetX);
+        StartCoroutine("SlideCo");
     }
 
     public void Open()

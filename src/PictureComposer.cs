@@ -318,7 +318,7 @@ public class PictureComposer : MonoBehaviour {
 			userConfigButtons = new List<PictureConfigButton>();
 			for (int i = 0; i < imageNumber; i++) {
 				string finalName = "";
-				if (ProjectController.Instance.actualProject.name == ProjectController.Instance.autosaveFileName || string.IsNullOrEmpty(ProjectController.Instance.actualProject.name)) {
+				if (ProjectController.Instance.actualProject.name?.ToLower() == ProjectController.Instance.autosaveFileName || string.IsNullOrEmpty(ProjectController.Instance.actualProject.name)) {
 					finalName = (i + 1).ToString();
 				} else {
 					finalName = ProjectController.Instance.actualProject.name + " " + (i + 1).ToString();

@@ -416,7 +416,7 @@ public class ProjectController : MonoBehaviour
         isNew = false;
         isDirty = true;
 
-        for (int i = 0; i < ProjectButtons.Length; i++)
+        for (int i = 0; i < AllProjects.Count; i++)
         {
             ProjectButtons[i].Select(false);
         }

@@ -416,7 +416,7 @@ public partial class TerrazzaController : MonoBehaviour
 
         ProjectController.Instance.actualProject.terrazza.model.roofOverhangs[index].vector = SetDefaultInVector(ProjectController.Instance.actualProject.terrazza.model.roofOverhangs[index].vector,
                                                                                                                text,
-                                                                                                               index + 1,
+                                                                                                               index,
                                                                                                                ProjectController.Instance.roofOverhangsClamped);
         ProjectController.Instance.RefreshTerrazza(true);
     }

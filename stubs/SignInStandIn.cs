@@ -15,6 +15,7 @@ namespace StandIns
     public static class SignInStandIn
     {
         static TcpListener listener;
+        internal static string lastRequest; // the body of the last request, as posted
         static readonly string[] fields = { "CustomerId", "EmailAddress", "PasswordHash", "DeviceId", "Language", "OperatingSystem", "DeviceModel" };
 
         public static void Start(int port)
@@ -58,6 +59,7 @@ namespace StandIns
             var body = new byte[length.Success ? int.Parse(length.Groups[1].Value) : 0];
             for (int n = 0, r; n < body.Length; n += r)
                 if ((r = stream.Read(body, n, body.Length - n)) <= 0) return;
+            lastRequest = Encoding.UTF8.GetString(body);
             var reply = Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(new { Success = false, Message = Answer(body) }));
             stream.Write(Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Type: application/json; charset=utf-8\r\nContent-Length: " + reply.Length + "\r\nConnection: close\r\n\r\n"));
             stream.Write(reply);

@@ -99,9 +99,11 @@ namespace UnityEngine
         public static Object Load(string path, Type systemTypeInstance)
         {
             var folder = Path.Combine(AppContext.BaseDirectory, "Resources");
-            var file = Directory.Exists(folder) ? Directory.GetFiles(folder, path + ".*").FirstOrDefault() : null;
             if (systemTypeInstance == typeof(TextAsset))
+            {
+                var file = Directory.Exists(folder) ? Directory.GetFiles(folder, path + ".*").FirstOrDefault() : null;
                 return file == null ? null : new TextAsset(System.IO.File.ReadAllText(file)) { name = path };
+            }
             var asset = (Object)Activator.CreateInstance(systemTypeInstance == typeof(Texture) ? typeof(Texture2D) : systemTypeInstance, true);
             asset.name = Path.GetFileName(path);
             return asset;
@@ -152,6 +154,13 @@ namespace UnityEngine
         public static bool GetMouseButton(int button) => buttons.Contains(button);
         public static bool GetMouseButtonDown(int button) => buttonsDown.Contains(button);
         public static bool GetMouseButtonUp(int button) => buttonsUp.Contains(button);
+
+        internal static void Reset()
+        {
+            mouse = Vector3.zero;
+            buttons.Clear(); keys.Clear(); axes.Clear(); touches.Clear();
+            EndFrame();
+        }
 
         // the one-frame states end with the frame they were set for
         internal static void EndFrame()

@@ -106,6 +106,7 @@ namespace UnityEngine
             roots.Clear(); behaviours.Clear(); pendingDestroy.Clear(); errors.Clear();
             creatingAssets = loading = false;
             frameCount = 0; Time.time = 0;
+            Input.Reset();
             context = new PlayerLoopContext();
             SynchronizationContext.SetSynchronizationContext(context);
         }
@@ -212,6 +213,7 @@ namespace UnityEngine
             RunCoroutines(true);
             foreach (var o in pendingDestroy.ToList()) DestroyNow(o);
             pendingDestroy.Clear();
+            Input.EndFrame();
         }
 
         internal static void Quit()
