@@ -78,8 +78,9 @@ public static class Program
     {
         for (int i = 0; i < 3000; i++)
         {
+            bool web = UnityWebRequest.inFlight > 0;
             Runtime.Frame();
-            bool busy = ProjectController.Instance != null && ProjectController.Instance.taskCounter > 0;
+            bool busy = ProjectController.Instance != null && ProjectController.Instance.taskCounter > 0 || web;
             if (i + 1 >= minFrames && !busy) return;
             if (busy) Thread.Sleep(1);
         }
@@ -106,7 +107,7 @@ public static class Program
                 default:
                     var result = Call(head, rest);
                     Settle();
-                    return result is string || result is ValueType ? JsonConvert.SerializeObject(result) : null;
+                    return result is string || result is ValueType ? Json(result) : null;
             }
         }
         catch (Exception e)
@@ -244,7 +245,9 @@ public static class Program
         return value;
     }
 
-    static string Show(string path) => JsonConvert.SerializeObject(Value(path), new JsonSerializerSettings
+    static string Show(string path) => Json(Value(path));
+
+    static string Json(object value) => JsonConvert.SerializeObject(value, new JsonSerializerSettings
     {
         ReferenceLoopHandling = ReferenceLoopHandling.Ignore,
         Converters = { new EngineValues() }

@@ -31,6 +31,11 @@ public static class Scene
     // Type.field -> words: a number is an array length, "prefab" builds an asset outside the scene,
     // "@Name" points at a shared object, a type name adds that component, "inactive" starts it off.
     // A type name alone as the key applies to every placeholder carrying that component.
+    // "up" points at the nearest object from the owner up its parents with that type, "none" leaves
+    // it empty, "Type.field=a,b" sets that row for the placeholder's own parts; "Type.field[i]" adds
+    // words to one array element; a row on a number or bool field sets its value.
+    // "mask:N" gives a LayerMask field its bits; "sphere:R" adds a ground collider (see Build);
+    // "field:F" points at the object of the owner's earlier field F (see Make).
     static readonly Dictionary<string, string> Table = new Dictionary<string, string>
     {
         ["Button"] = "Image",
@@ -149,6 +154,8 @@ public static class Scene
         ["SelectMenu.ContentParent"] = "VerticalLayoutGroup",
         ["MyHomeInspector.MyHomeItems"] = "7",
         ["ClickObject.Eye"] = "@MainCamera",
+        ["PillarSetter.PillarSelectScript"] = "CapsuleCollider layer:10",
+        ["FiftyElement.PillarSelectScript"] = "CapsuleCollider layer:11",
         ["ClickObject.DefaultMask"] = "mask:512",
         ["ClickObject.LayerMasks[0]"] = "mask:1024",
         ["ClickObject.LayerMasks[1]"] = "mask:2048",
@@ -160,7 +167,7 @@ public static class Scene
         ["PictureComposer.Examples"] = "3",
         // issue 7: patio roofs (per product: Systems, PillarSystems, singleFront)
         ["TerrazzaController.TerrazzaPrefabs"] = "12 prefab Terrazzas",
-        ["TerrazzaController.TerrazzaPrefabs[1]"] = "Terrazzas.Systems=2 Terrazzas.PillarSystems=2",
+        ["TerrazzaController.TerrazzaPrefabs[1]"] = "Terrazzas.Systems=2 Terrazzas.PillarSystems=2 UbeSystem.Seventeens=7 UbeSystem.Fifties=7",
         ["TerrazzaController.TerrazzaPrefabs[2]"] = "Terrazzas.Systems=2 Terrazzas.singleFront=true",
         ["TerrazzaController.TerrazzaPrefabs[3]"] = "Terrazzas.Systems=3 Terrazzas.singleFront=true",
         ["TerrazzaController.TerrazzaPrefabs[10]"] = "Terrazzas.Systems=2 Terrazzas.singleFront=true",
@@ -176,9 +183,6 @@ public static class Scene
         ["TerrazzaController.PergolaPrefabs[0]"] = "Terrazzas.PillarSystems=0 Terrazzas.PVSystems=9 Terrazzas.Housing=1 Terrazzas.ube=none",
         ["PVSystem.objects"] = "1",
         ["MenuSwitcher.SpecialItemsItems"] = "1",
-        ["ShadowingController.PlazaVivaCombis"] = "9",
-        ["ShadowingController.PlazaVivaParent"] = "GridLayoutGroup",
-        ["ShadowingController.PlazaVivaPrefab"] = "prefab VolantButton",
         ["TerrazzaController.TerrazzaIcons"] = "12",
         ["TerrazzaController.SempraIcons"] = "12",
         ["TerrazzaController.TerrazzaGroupIcons"] = "2",
@@ -201,12 +205,6 @@ public static class Scene
         ["VerticalShadow.oneExtenderFronts"] = "1",
         ["VerticalShadow.twoExtenderFronts"] = "1",
         ["VerticalShadow.VertiPlusSetter"] = "1",
-        ["Verticaller"] = "Extender",
-        ["Verticaller.Second"] = "none",
-        ["Verticaller.VerticalObjects"] = "3",
-        ["VerticalObject.mainObjects"] = "1",
-        ["VerticalObject.formObjects"] = "2",
-        ["TerrazzaUBE.UbeSystems"] = "5",
         ["TerrazzaSystem.transform"] = "up",
         ["TerrazzaSystem.rotationPivots"] = "1",
         ["TerrazzaSystem.parts"] = "1",
@@ -221,7 +219,6 @@ public static class Scene
         ["TerrazzaSystem.Toppers"] = "1",
         ["TerrazzaSystem.Subbers"] = "1",
         ["TerrazzaSystem.Dimensions"] = "1",
-        ["Shadower.ShadowObjects"] = "1",
         ["WallController.Walls"] = "3 MeshRenderer",
         ["SystemRoof.MainGlasses"] = "8",
         ["SystemRoof.Vents"] = "8",
@@ -243,16 +240,7 @@ public static class Scene
         ["Combination.objects"] = "1",
         ["ProjectController.TopMaterials"] = "3",
         ["ProjectController.SubMaterials"] = "3",
-        ["UbeInspector.Headers"] = "5",
-        ["UbeInspector.Contents"] = "5",
-        ["ShadowingInspector.Headers"] = "5",
-        ["ShadowingInspector.Contents"] = "5",
-        ["ShadowingInspector.SubItems"] = "1",
-        ["ShadowingInspector.TopItems"] = "1",
-        ["UbeInspector.MiddleOneItems"] = "1",
         ["ColorFabricController.DecorSprites"] = "6",
-        ["PillarInspector.PillarUI"] = "inactive",
-        ["PillarInspector.PillarItems"] = "4",
         ["ClickObject.LayerMasks"] = "2",
         ["TerrazzaInspector.Headers"] = "9",
         ["TerrazzaInspector.Contents"] = "9",
@@ -263,6 +251,58 @@ public static class Scene
         ["TerrazzaInspector.AddOnItems"] = "37",
         ["TerrazzaInspector.WallItems"] = "3",
         ["TerrazzaInspector.RoofItems"] = "3",
+        // issue 8: glazing and shading (W17/W50 setters only on the products the jobs use, Terrazzas 1 and
+        // Pure, to keep the scene's load time; click targets on layers 10 pillars, 11 glazing)
+        ["TerrazzaUBE.UbeSystems"] = "5",
+        ["TerrazzaController.PurePrefabs[0]"] = "UbeSystem.Seventeens=1 UbeSystem.Fifties=1",
+        ["UbeSystem.Classic"] = "Distributor.Centers=10",
+        ["ClassicSetter.GlassPositions"] = "4",
+        ["SeventeenSetter.thisTransform"] = "up",
+        ["SeventeenSetter.wstGlasses"] = "10",
+        ["SeventeenSetter.Rails"] = "10",
+        ["UbeElement.thisTransform"] = "up",
+        ["FiftySetter.thisTransform"] = "up",
+        ["FiftySetter.Elements"] = "16",
+        ["FiftyElement.thisTransform"] = "up",
+        ["FiftyElement.FiftyTypes"] = "3",
+        ["FiftyElement.PillarSelectScript"] = "SphereCollider layer:11",
+        ["FiftyElement.ClickTarget"] = "field:PillarSelectScript",
+        ["PillarSetter.PillarSelectScript"] = "SphereCollider layer:10",
+        ["PillarSetter.ClickTarget"] = "field:PillarSelectScript",
+        ["UbeInspector.Headers"] = "5",
+        ["UbeInspector.Contents"] = "5",
+        ["UbeInspector.LeftItems"] = "8",
+        ["UbeInspector.RightItems"] = "8",
+        ["UbeInspector.FrontZeroItems"] = "33",
+        ["UbeInspector.FrontOneItems"] = "33",
+        ["UbeInspector.MiddleOneItems"] = "1",
+        ["PillarInspector.PillarUI"] = "inactive",
+        ["PillarInspector.TopMenus"] = "1",
+        ["PillarInspector.PillarItems"] = "4",
+        ["PillarInspector.UbeItems"] = "4",
+        ["ShadowingInspector.Headers"] = "5",
+        ["ShadowingInspector.Contents"] = "5",
+        ["ShadowingInspector.VerticalItems"] = "12",
+        ["ShadowingInspector.PlazaVivaItems"] = "6",
+        ["ShadowingInspector.SubItems"] = "9",
+        ["ShadowingInspector.TopItems"] = "7",
+        ["ShadowingController.PlazaVivaCombis"] = "9",
+        ["ShadowingController.PlazaVivaParent"] = "GridLayoutGroup",
+        ["ShadowingController.PlazaVivaPrefab"] = "prefab VolantButton",
+        ["Extender.Scalers"] = "2",
+        ["Shadower.ShadowObjects"] = "1",
+        ["Shadower.Middles"] = "1",
+        ["Shadower.LedDistributor"] = "Distributor.AddOnSwitchers=1",
+        ["Verticaller"] = "Extender",
+        ["Verticaller.Second"] = "Verticaller.Second=none",
+        ["Verticaller.WidthScalers"] = "1",
+        ["Verticaller.VerticalObjects"] = "3",
+        ["VerticalObject.mainObjects"] = "1",
+        ["VerticalObject.formObjects"] = "2",
+        ["Verticaller.Extenders"] = "1",
+        ["Verticaller.VertiPlusObjects"] = "1",
+        ["VertiPlusser.Combinations"] = "7",
+        ["VertiPlusser.Standards"] = "1",
     };
 
     static readonly Dictionary<string, string> Shared = new Dictionary<string, string>
@@ -380,6 +420,9 @@ public static class Scene
         if (!typeof(Component).IsAssignableFrom(type) && type != typeof(GameObject)) return Asset(type, name);
         if (words.Contains("up")) return Up(owner.transform, type);
         if (words.Contains("none")) return null;
+        // "field:F": the object that the owner's earlier field F points at (a click target carrying the selector)
+        if (words.FirstOrDefault(w => w.StartsWith("field:")) is string field)
+            return Pick(((Component)owner.GetType().GetField(field.Substring(6)).GetValue(owner)).gameObject, type);
         if (depth > 6) return null;
         bool prefab = words.Contains("prefab");
         bool wasAssets = Runtime.creatingAssets;
@@ -404,7 +447,7 @@ public static class Scene
     static void Build(GameObject go, Type type, IEnumerable<string> words, int depth)
     {
         var saved = new Stack<(string, string)>();
-        foreach (var p in words.Where(w => w.Contains('=')).Select(w => w.Split('=')))
+        foreach (var p in words.Where(w => w.Contains('=')).Select(w => w.Split('=', 2)))
         {
             saved.Push((p[0], scoped.TryGetValue(p[0], out var old) ? old : null));
             scoped[p[0]] = p[1].Replace(',', ' ');

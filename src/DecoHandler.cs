@@ -38,7 +38,7 @@ public class DecoHandler : MonoBehaviour
         Transform setDecoObject = Instantiate(decoObject, DecoParent);
         setDecoObject.localScale = Vector3.one * decoration.scale * .001f;
 
-        setDecoObject.localEulerAngles = Vector3.up * decoration.angle;
+        DecoParent.localEulerAngles = Vector3.up * decoration.angle * .001f;
         
         setDecoObject.localPosition = Vector3.zero;
         setDecoObject.tag = "Deco";

@@ -84,7 +84,7 @@ public class Sharing : MonoBehaviour
     {
         if (shareTextures.Count < ShareThumbnails.Length)
         {
-            StopCoroutine("AddImage");
+            StopCoroutine("GetImages");
 
             TerrazzaController.Instance.HideRoofVentIcons();
             MyHomeController.Instance.DeactivateHandlers();

@@ -205,7 +205,7 @@ public class TerrazzaUBE : MonoBehaviour
                         terrazza.ube.underSystems[i],
                         i,
                         terrazza.ube.frontPos[1],
-                        overallWidth,
+                        overallWidth * 0.001f,
                         terrazza.heightFront.vector.z + (int)heightFrontOffsets[1],
                         startPosition,
                         pillarOffsets[1],

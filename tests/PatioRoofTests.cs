@@ -7,17 +7,22 @@ using Xunit;
 public class PatioRoofTests : AppTest
 {
     const string Model = "TerrazzaController.actualTerrazzas.";
-    const string Sys = Model + "Systems[0].";
+    const string Sys = Model + "Systems[0].", Items = "TerrazzaInspector.";
     static Terrazza T => Show<Terrazza>("ProjectController.actualProject.terrazza");
     static bool On(string path) => Show<object>(path) is Component c ? c.gameObject.activeSelf : Show<GameObject>(path).activeSelf;
     static Vector3 Local(string path) => Show<Component>(path).transform.localPosition;
+    static bool Alert(string item) => On(Items + "" + item + ".Alert");
+    static float[] Offsets(int set) => Show<float[][]>(Model + "pillarOffsets")[set].Select(f => MathF.Round(f, 3)).ToArray();
+
+    void Tc(string command) => Run("TerrazzaController." + command);
+    static string Input(string item) => Show<string>("TerrazzaInspector." + item + ".MainInput.text");
 
     void Roof(int product, string category = "Terrazzas")
     {
         Start();
         Run("ProjectController.CreateNew");
-        Run("TerrazzaController.TerrazzasStart " + category);
-        Run("TerrazzaController.SelectProduct " + product);
+        Tc("TerrazzasStart " + category);
+        Tc("SelectProduct " + product);
     }
 
     static int[] Products(int group)
@@ -32,15 +37,15 @@ public class PatioRoofTests : AppTest
     {
         Start();
         Run("ProjectController.CreateNew");
-        Run("TerrazzaController.TerrazzasStart Sempras");
+        Tc("TerrazzasStart Sempras");
         Assert.Equal(12, Show<Terrazza[]>("TerrazzaController.Terrazzas").Length);
         Assert.Equal(1, Show<Terrazza[]>("TerrazzaController.Terrazzas")[9].cat);
         Assert.Equal(new[] { 1, 2, 3, 4 }, Products(0));
         Assert.Equal(new[] { 10, 11, 12 }, Products(1));
-        Run("TerrazzaController.TerrazzasStart Pure");
+        Tc("TerrazzasStart Pure");
         Assert.Equal(1, Show<RectTransform>("TerrazzaController.GroupParent").childCount);
         Assert.Equal(new[] { 1 }, Products(0));
-        Run("TerrazzaController.TerrazzasStart Terrazzas");
+        Tc("TerrazzasStart Terrazzas");
         Assert.Equal(new[] { 10, 11, 12 }, Products(1));
 
         var button = Show<RectTransform>("TerrazzaController.GroupParent").GetChild(0).GetComponent<UIGroup>().ProductParent.GetChild(1);
@@ -51,75 +56,69 @@ public class PatioRoofTests : AppTest
         Assert.Equal(2, Show<TerrazzaSystem[]>(Model + "Systems").Length);
         // depth 4000, heights 2500/2000 less the gutter 175: pitch 90° - atan(4 / 0.325)
         Assert.Equal(90 - Math.Atan(4 / 0.325) * 180 / Math.PI, T.pitch, 3);
-        Assert.Equal(new[] { 0f, 3f }, Show<float[][]>(Model + "pillarOffsets")[0], new Tol());
-        Assert.Equal(new[] { 0f, 2f, 4f }, Show<float[][]>(Model + "pillarOffsets")[1], new Tol());
+        Assert.Equal(new[] { 0f, 3f }, Offsets(0));
+        Assert.Equal(new[] { 0f, 2f, 4f }, Offsets(1));
         Assert.Equal(2f, Local(Model + "PillarSystems[1].PillarSetters[1]").z, 3);
         Assert.Equal(-3.5f, Show<Transform>(Model + "transform").position.z, 3);
-        Assert.Equal("3000", Show<string>("TerrazzaInspector.BasicItems[0].MainInput.text"));
-        Assert.Equal("4.6", Show<string>("TerrazzaInspector.BasicItems[11].MainInput.text"));
-    }
-
-    class Tol : System.Collections.Generic.IEqualityComparer<float>
-    {
-        public bool Equals(float a, float b) => Math.Abs(a - b) < 0.001f;
-        public int GetHashCode(float f) => 0;
+        Assert.Equal("3000", Input("BasicItems[0]"));
+        Assert.Equal("4.6", Input("BasicItems[11]"));
     }
 
     [Fact]
     public void WidthsClampSpreadTheRestOverTheOtherSegmentAndSetTheRoofFrames()
     {
         Roof(1);
-        Run("TerrazzaController.Widths [0,\"9000\"]");
+        Tc("Widths [0,\"9000\"]");
         Assert.Equal((9000, 4000), (T.widths[0].vector.z, T.widths[1].vector.z));
         Assert.Equal(new Vector3Int(9, 18, 9), T.roofFrames[0].vector);
-        Assert.False(On("TerrazzaInspector.BasicItems[0].Alert"));
+        Assert.False(Alert("BasicItems[0]"));
 
         // 9000 + 12000 passes the overall 14000: the other segment gets the rest
-        Run("TerrazzaController.Widths [1,\"20000\"]");
+        Tc("Widths [1,\"20000\"]");
         Assert.Equal((2000, 12000), (T.widths[0].vector.z, T.widths[1].vector.z));
-        Assert.True(On("TerrazzaInspector.BasicItems[0].Alert") && On("TerrazzaInspector.BasicItems[1].Alert"));
+        Assert.True(Alert("BasicItems[0]") && Alert("BasicItems[1]"));
         Assert.Equal(new Vector3Int(12, 24, 12), T.roofFrames[1].vector);
         Assert.Equal(2, Show<int>(Model + "PillarSystems[0].activeCount"));
 
-        Run("TerrazzaController.Widths [1,\"wide\"]");
+        Tc("Widths [1,\"wide\"]");
         Assert.Equal(2000, T.widths[1].vector.z);
-        Assert.True(On("TerrazzaInspector.BasicItems[1].Alert"));
-        Assert.False(On("TerrazzaInspector.BasicItems[0].Alert"));
-        Assert.Equal("2000", Show<string>("TerrazzaInspector.BasicItems[1].MainInput.text"));
+        Assert.True(Alert("BasicItems[1]"));
+        Assert.False(Alert("BasicItems[0]"));
+        Assert.Equal("2000", Input("BasicItems[1]"));
     }
 
     [Fact]
     public void BuildingOffsetsMoveTheSegmentAndDeepRoofsTakeGirderL()
     {
         Roof(2);
-        Run("TerrazzaController.BuildingDepths [0,\"2500\"]");
+        Tc("BuildingDepths [0,\"2500\"]");
         Assert.Equal(2000, T.bldgWalls[0].vector.z);
-        Assert.True(On("TerrazzaInspector.BasicItems[3].Alert"));
+        Assert.True(Alert("BasicItems[3]"));
         Assert.Equal(-2f, Local(Sys + "transform").x, 3);
 
         Program.Quit();
         Roof(0);
-        Run("TerrazzaController.RoofGirder 0");
+        Tc("RoofGirder 0");
         Assert.True(On(Sys + "sObjects[0]"));
         Assert.False(On(Sys + "lObjects[0]"));
-        Run("TerrazzaController.Depths [0,\"2500\"]");
+        Tc("Depths [0,\"2500\"]");
         Assert.Equal((2500, 0), (T.depths[0].vector.z, T.roofGirder.index));
-        Run("TerrazzaController.Depths [0,\"3500\"]");
+        Tc("Depths [0,\"3500\"]");
         Assert.Equal(1, T.roofGirder.index);
         Assert.True(On(Sys + "lObjects[0]"));
-        Assert.False(On("TerrazzaInspector.BasicItems[12]"));
+        Assert.False(On(Items + "BasicItems[12]"));
     }
 
     [Fact]
     public void HeightsLimitTheFrontHeightAndTheWallsAndSetThePitch()
     {
         Roof(0);
-        Run("TerrazzaController.Height \"2800\"");
+        Tc("Height \"2800\"");
         Assert.Equal(2800, T.height.vector.z);
         Assert.Equal(2500, T.heightFront.vector.y);
-        Run("TerrazzaController.FrontHeight \"2700\"");
+        Tc("FrontHeight \"2700\"");
         Assert.Equal(2500, T.heightFront.vector.z);
-        Assert.True(On("TerrazzaInspector.BasicItems[10].Alert"));
+        Assert.True(Alert("BasicItems[10]"));
         Assert.All(T.walls, w => Assert.Equal(2500, w.vector.y));
         Assert.Equal(90 - Math.Atan(3 / 0.125) * 180 / Math.PI, T.pitch, 3);
     }
@@ -128,15 +127,15 @@ public class PatioRoofTests : AppTest
     public void PlusModelShowsTheOverhangAndItsAlertOnItsOwnRow()
     {
         Roof(0);
-        Run("TerrazzaController.Model 1");
-        Assert.True(On("TerrazzaInspector.ProductModelItems[1]"));
+        Tc("Model 1");
+        Assert.True(On(Items + "ProductModelItems[1]"));
         Assert.True(On(Sys + "roof.PlusGlass.gameObject"));
         Assert.Equal(0.46f, Show<Transform>(Sys + "roof.PlusGlass").localScale.x, 3);
-        Run("TerrazzaController.RoofOverhangs [0,\"2000\"]");
+        Tc("RoofOverhangs [0,\"2000\"]");
         Assert.Equal(1000, T.model.roofOverhangs[0].vector.z);
-        Assert.True(On("TerrazzaInspector.ProductModelItems[1].Alert"));
+        Assert.True(Alert("ProductModelItems[1]"));
         Assert.Empty(Show<System.Collections.IList>("ProjectController.roofOverhangsClamped"));
-        Run("TerrazzaController.Model 0");
+        Tc("Model 0");
         Assert.False(On(Sys + "roof.PlusGlass.gameObject"));
     }
 
@@ -144,33 +143,33 @@ public class PatioRoofTests : AppTest
     public void RoofFramesSetTheGlasses()
     {
         Roof(0);
-        Run("TerrazzaController.SetRoofFrames [0,\"6\"]");
+        Tc("SetRoofFrames [0,\"6\"]");
         Assert.True(On(Sys + "roof.MainGlasses[5].gameObject"));
         Assert.False(On(Sys + "roof.MainGlasses[6].gameObject"));
         Assert.Equal(0.666f, Show<Transform>(Sys + "roof.MainGlasses[1]").localScale.z, 3);
         Assert.Equal(0.666f, Local(Sys + "roof.MainGlasses[1]").z, 3);
-        Run("TerrazzaController.SetRoofFrames [0,\"20\"]");
+        Tc("SetRoofFrames [0,\"20\"]");
         Assert.Equal(8, T.roofFrames[0].vector.z);
-        Assert.True(On("TerrazzaInspector.RoofframeItems[0].Alert"));
+        Assert.True(Alert("RoofframeItems[0]"));
     }
 
     [Fact]
     public void PillarTypeCountSteelAndLeftRightSetThePillarSets()
     {
         Roof(1);
-        Run("TerrazzaController.PillarType 0");
+        Tc("PillarType 0");
         Assert.Equal(0, T.terrazzaPillars.typeIndex);
         Assert.Equal(new[] { 0, 0 }, T.ube.frontPos);
         Assert.True(On(Model + "PillarSystems[0].PillarSetters[0].pillarTypes[0].meshes[0]"));
-        Run("TerrazzaController.PillarCount [1,\"5\"]");
-        Assert.Equal(new[] { 0f, 1f, 2f, 3f, 4f }, Show<float[][]>(Model + "pillarOffsets")[1], new Tol());
-        Run("TerrazzaController.PillarCount [1,\"50\"]");
+        Tc("PillarCount [1,\"5\"]");
+        Assert.Equal(new[] { 0f, 1f, 2f, 3f, 4f }, Offsets(1));
+        Tc("PillarCount [1,\"50\"]");
         Assert.Equal(8, T.terrazzaPillars.pillarSets[1].count.vector.z);
-        Assert.True(On("TerrazzaInspector.PillarItems[4].Alert"));
-        Run("TerrazzaController.ToggleSteelInGutter true");
+        Assert.True(Alert("PillarItems[4]"));
+        Tc("ToggleSteelInGutter true");
         Assert.True(T.terrazzaPillars.steelInGutter.selected);
         Assert.Equal(2, T.terrazzaPillars.pillarSets[1].count.vector.z);
-        Run("TerrazzaController.LeftRightPillar [1,true]");
+        Tc("LeftRightPillar [1,true]");
         Assert.False(On(Model + "PillarSystems[1].PillarSetters[0].gameObject"));
         Assert.False(T.terrazzaPillars.pillarSets[1].pillars[0].alignPillar.available);
     }
@@ -179,16 +178,16 @@ public class PatioRoofTests : AppTest
     public void PillarInspectorStepsThroughThePillarsAndSetsEachOne()
     {
         Roof(1);
-        Run("TerrazzaController.EnablePillarSettings");
+        Tc("EnablePillarSettings");
         Assert.True(On("PillarInspector.PillarUI"));
         Assert.Equal("Pillar<size=36> 1 </size>of<size=36> 5</size>", Show<string>("PillarInspector.CycleText.text"));
         Run("PillarInspector.Next");
         Run("PillarInspector.Next");
         Assert.Equal(new[] { 1, 0 }, Show<int[]>("PillarInspector.actualIndices"));
-        Run("TerrazzaController.EnablePillarOffset true");
+        Tc("EnablePillarOffset true");
         Assert.True(On("PillarInspector.PillarItems[2]"));
-        Run("TerrazzaController.PillarSideOffset \"300\"");
-        Run("TerrazzaController.PillarDischarge true");
+        Tc("PillarSideOffset \"300\"");
+        Tc("PillarDischarge true");
         var pillar = T.terrazzaPillars.pillarSets[1].pillars[0];
         Assert.Equal((300, true, true), (pillar.sideOffset.vector.z, pillar.useOffset.selected, pillar.useDischarge.selected));
         Assert.Equal(0.3f, Local(Model + "PillarSystems[1].PillarSetters[0]").z, 3);
@@ -197,10 +196,10 @@ public class PatioRoofTests : AppTest
         Run("PillarInspector.Last");
         Run("PillarInspector.Last");
         Assert.Equal(new[] { 0, 0 }, Show<int[]>("PillarInspector.actualIndices"));
-        Run("TerrazzaController.AlignFirstPillar true");
+        Tc("AlignFirstPillar true");
         Assert.True(T.terrazzaPillars.pillarSets[0].pillars[0].alignPillar.selected);
         Assert.Equal(1000, T.terrazzaPillars.pillarSets[0].pillars[0].sideOffset.vector.z);
-        Assert.Equal(1f, Show<float[][]>(Model + "pillarOffsets")[0][0], 3);
+        Assert.Equal(1f, Offsets(0)[0]);
         Assert.False(On("PillarInspector.PillarItems[1]"));
     }
 
@@ -208,16 +207,16 @@ public class PatioRoofTests : AppTest
     public void BearingsMoveTheRoofAndAddACentreBearingOnWideSegments()
     {
         Roof(0);
-        Run("TerrazzaController.Bearings true");
+        Tc("Bearings true");
         Assert.True(On(Sys + "bearing.gameObject"));
         Assert.Equal(0.1f, Local(Sys + "transform").x, 3);
-        Assert.False(On("TerrazzaInspector.AddOnItems[32]"));
-        Run("TerrazzaController.Widths [0,\"6000\"]");
+        Assert.False(On(Items + "AddOnItems[32]"));
+        Tc("Widths [0,\"6000\"]");
         Assert.True(T.addOns.bearings.centers[0]);
-        Assert.True(On("TerrazzaInspector.AddOnItems[32]"));
-        Run("TerrazzaController.BearingsOffset [0,\"5000\"]");
+        Assert.True(On(Items + "AddOnItems[32]"));
+        Tc("BearingsOffset [0,\"5000\"]");
         Assert.Equal(new Vector3Int(-3000, 3000, 3000), T.addOns.bearings.centerOffsets[0].vector);
-        Assert.True(On("TerrazzaInspector.AddOnItems[32].Alert"));
+        Assert.True(Alert("AddOnItems[32]"));
         Assert.Equal(6f, Local(Sys + "distributedBearing.Centers[0]").z, 3);
     }
 
@@ -225,10 +224,10 @@ public class PatioRoofTests : AppTest
     public void WallHeightsScaleTheWallsAndHideThoseAtZero()
     {
         Roof(0);
-        Run("TerrazzaController.WallHeights [0,\"1500\"]");
-        Run("TerrazzaController.WallHeights [1,\"9999\"]");
+        Tc("WallHeights [0,\"1500\"]");
+        Tc("WallHeights [1,\"9999\"]");
         Assert.Equal((1500, 1900, 0), (T.walls[0].vector.z, T.walls[1].vector.z, T.walls[2].vector.z));
-        Assert.True(On("TerrazzaInspector.WallItems[1].Alert"));
+        Assert.True(Alert("WallItems[1]"));
         Assert.Equal(1.5f, Show<Transform>(Sys + "walls.Walls[0]").localScale.y, 3);
         Assert.True(Show<Transform>(Sys + "walls.Walls[0]").GetComponent<Renderer>().enabled);
         Assert.False(Show<Transform>(Sys + "walls.Walls[2]").GetComponent<Renderer>().enabled);
@@ -238,35 +237,35 @@ public class PatioRoofTests : AppTest
     public void LedsShowAndSwitch()
     {
         Roof(0);
-        Run("TerrazzaController.ShowLeds [0,true]");
+        Tc("ShowLeds [0,true]");
         Assert.True(On(Sys + "distributedLeds[0].AddOnObjects[0]"));
-        Assert.True(On("TerrazzaInspector.AddOnItems[2]"));
-        Run("TerrazzaController.SwitchLeds [0,true]");
+        Assert.True(On(Items + "AddOnItems[2]"));
+        Tc("SwitchLeds [0,true]");
         Assert.Equal("OnMaterial", Show<Renderer>(Sys + "distributedLeds[0].AddOnSwitchers[0].AddOnRenderer").sharedMaterial.name);
-        Run("TerrazzaController.ShowLedDesign true");
+        Tc("ShowLedDesign true");
         Assert.True(On(Sys + "distributedDesignLeds[0].AddOnObjects[0]"));
-        Assert.True(On("TerrazzaInspector.AddOnItems[10]"));
-        Run("TerrazzaController.SwitchLedDesign true");
+        Assert.True(On(Items + "AddOnItems[10]"));
+        Tc("SwitchLedDesign true");
         Assert.True(T.addOns.ledDesign.isOn);
-        Run("TerrazzaController.ShowLeds [0,false]");
+        Tc("ShowLeds [0,false]");
         Assert.False(On(Sys + "distributedLeds[0].AddOnObjects[0]"));
-        Assert.False(On("TerrazzaInspector.AddOnItems[2]"));
+        Assert.False(On(Items + "AddOnItems[2]"));
     }
 
     [Fact]
     public void HeatingTypeComesFromTheAllowedTypesAndSetsCountAndHeight()
     {
         Roof(0, "Sempras");
-        Run("TerrazzaController.SelectHeating 1");
+        Tc("SelectHeating 1");
         Assert.Equal(2, T.addOns.heating.type);
         Assert.True(On(Sys + "heatings[0].Heatings[1]"));
         Assert.False(On(Sys + "heatings[0].Heatings[0]"));
-        Run("TerrazzaController.HeatingsCountBack [0,\"3\"]");
+        Tc("HeatingsCountBack [0,\"3\"]");
         var centers = Show<Transform[]>(Sys + "distributedHeatingsBack[0].Centers");
         Assert.Equal(3, centers.Count(c => c.gameObject.activeSelf));
-        Run("TerrazzaController.BackHeatingHeight \"2450\"");
+        Tc("BackHeatingHeight \"2450\"");
         Assert.Equal(2400, T.addOns.heating.backHeight.vector.z);
-        Assert.True(On("TerrazzaInspector.AddOnItems[35].Alert"));
+        Assert.True(Alert("AddOnItems[35]"));
         Assert.Equal(2.4f, Local(Sys + "heatingBack").y, 3);
     }
 
@@ -274,7 +273,7 @@ public class PatioRoofTests : AppTest
     public void RoofVentTogglesSetVentsAndShortenTheirGlass()
     {
         Roof(0);
-        Run("TerrazzaController.ShowRoofVentIcons");
+        Tc("ShowRoofVentIcons");
         Assert.True(On(Sys + "roof.VentToggles[3].gameObject"));
         Assert.False(On(Sys + "roof.VentToggles[4].gameObject"));
         Show<Transform>(Sys + "roof.VentToggles[1]").GetComponentInChildren<Toggle>().isOn = true;
@@ -283,9 +282,9 @@ public class PatioRoofTests : AppTest
         Assert.True(On(Sys + "roof.Vents[1].gameObject"));
         var glass = Show<Transform[]>(Sys + "roof.MainGlasses");
         Assert.Equal(0.5f, glass[0].localScale.x - glass[1].localScale.x, 3);
-        Run("TerrazzaController.ToggleRoofVents [0,1,false]");
+        Tc("ToggleRoofVents [0,1,false]");
         Assert.False(On(Sys + "roof.Vents[1].gameObject"));
-        Run("TerrazzaController.HideRoofVentIcons");
+        Tc("HideRoofVentIcons");
         Assert.False(On(Sys + "roof.VentToggles[0].gameObject"));
     }
 
@@ -293,12 +292,12 @@ public class PatioRoofTests : AppTest
     public void PureLedStripesAndDecorColourTheirMaterials()
     {
         Roof(0, "Pure");
-        Run("TerrazzaController.LedStripeRoof true");
+        Tc("LedStripeRoof true");
         Assert.True(On(Model + "StripeRoofOns[0]"));
         Assert.False(On(Model + "StripeRoofOffs[0]"));
-        Run("TerrazzaController.LedStripePillars 2");
+        Tc("LedStripePillars 2");
         Assert.True(On(Model + "PillarSystems[0].PillarSetters[0].LedCombis[1].objects[0]"));
-        Run("TerrazzaController.LedColor 0.5");
+        Tc("LedColor 0.5");
         Assert.Equal(Color.HSVToRGB(0.4f * 1.11f, 1, 1).b, Show<Color>("ProjectController.LedColorMaterial.color").b, 3);
 
         Run("ColorFabricController.CreateDecorMenu");
@@ -306,15 +305,15 @@ public class PatioRoofTests : AppTest
         Run("ColorFabricController.SelectDecor 2");
         Assert.False(On("ColorFabricController.DecorUI"));
         Assert.False(T.addOns.ledStripe.roofSelected);
-        Run("TerrazzaController.DecorRoof true");
-        Run("TerrazzaController.DecorPillars true");
+        Tc("DecorRoof true");
+        Tc("DecorPillars true");
         var metal = Show<Color>("ProjectController.MetalMaterial.color");
         Assert.NotEqual(metal, Show<Color>("ProjectController.DecorRoofMaterial.color"));
         Assert.Equal(Show<Color>("ProjectController.DecorRoofMaterial.color"), Show<Color>("ProjectController.DecorPillarMaterial.color"));
         Assert.Equal(metal, Show<Color>("ProjectController.DecorSideMaterial.color"));
-        Run("TerrazzaController.DecorSides true");
+        Tc("DecorSides true");
         Assert.NotEqual(metal, Show<Color>("ProjectController.DecorSideMaterial.color"));
-        Run("TerrazzaController.LedStripeRoof true");
+        Tc("LedStripeRoof true");
         Assert.False(T.addOns.decor.decorRoof.selected);
         Assert.Equal(metal, Show<Color>("ProjectController.DecorRoofMaterial.color"));
     }
@@ -329,10 +328,8 @@ public class PatioRoofTests : AppTest
         Assert.Equal(108 / 256f, Show<Color>("ProjectController.MetalMaterial.color").r, 4);
         Assert.Equal("RAL 7039", Show<string>("TerrazzaInspector.ColorItem.ContentText.text"));
 
-        foreach (var (type, pick, field, groups) in new[] {
-            (1, 10, "verticalFabric", "my_collections glasfaserscreen perluca starscreen soltis"),
-            (2, 4, "subFabric", "modern_basics_blue my_collections perluca"),
-            (3, 0, "topFabric", "modern_basics_blue my_collections") })
+        foreach (var (type, pick, groups) in new[] { (1, 10, "my_collections glasfaserscreen perluca starscreen soltis"),
+            (2, 4, "modern_basics_blue my_collections perluca"), (3, 0, "modern_basics_blue my_collections") })
         {
             Run("ColorFabricController.CreateFabricsMenu " + type + " -1");
             Assert.Equal(groups, string.Join(" ", Show<GameObject[]>("ColorFabricController.FabricObjects").Where(g => g.activeSelf).Select(g => g.name)));
@@ -350,17 +347,17 @@ public class PatioRoofTests : AppTest
         Start();
         Run("ProjectController.CreateNew");
         Run("AwningsController.AwningsStart 1");
-        Run("TerrazzaController.SelectProduct 0");
+        Tc("SelectProduct 0");
         Assert.True(Show<bool>("ProjectController.isTerrazza"));
         Assert.Equal(3, T.cat);
         int inOut = T.shadowing.roof.inOuts[0].vector.y;
-        Run("TerrazzaController.RoofExtend \"800\"");
+        Tc("RoofExtend \"800\"");
         Assert.Equal(800, T.shadowing.roof.extend.vector.z);
         Assert.Equal(inOut + 300, T.shadowing.roof.inOuts[0].vector.y);
-        Run("TerrazzaController.RoofExtend \"5\"");
+        Tc("RoofExtend \"5\"");
         Assert.Equal(150, T.shadowing.roof.extend.vector.z);
-        Assert.True(On("TerrazzaInspector.RoofItems[2].Alert"));
-        Run("TerrazzaController.ShowHousing true");
+        Assert.True(Alert("RoofItems[2]"));
+        Tc("ShowHousing true");
         Assert.True(On(Model + "Housing[0]"));
         Assert.True(Show<bool>("TerrazzaInspector.AddOnItems[36].MainToggle.isOn"));
         Run("TerrazzaInspector.RoofItems[0].MainButton.onClick.Invoke");
@@ -373,15 +370,15 @@ public class PatioRoofTests : AppTest
     public void UndoRestoresAnEditAndASavedRoofReopens()
     {
         Roof(1);
-        Run("TerrazzaController.Widths [0,\"5000\"]");
-        Run("TerrazzaController.PillarCount [1,\"4\"]");
+        Tc("Widths [0,\"5000\"]");
+        Tc("PillarCount [1,\"4\"]");
         Run("ProjectController.Undo");
         Assert.Equal(5000, T.widths[0].vector.z);
         Assert.Equal(3, Show<int>(Model + "PillarSystems[1].activeCount"));
         Run("ProjectController.Undo");
         Assert.Equal(3000, T.widths[0].vector.z);
-        Assert.Equal("3000", Show<string>("TerrazzaInspector.BasicItems[0].MainInput.text"));
-        Run("TerrazzaController.Widths [1,\"6000\"]");
+        Assert.Equal("3000", Input("BasicItems[0]"));
+        Tc("Widths [1,\"6000\"]");
         Run("ProjectController.SetTempName Roof");
         Run("ProjectController.SaveActualProject false");
         Program.Quit();
@@ -391,6 +388,6 @@ public class PatioRoofTests : AppTest
         Run("ProjectController.StartConfiguration");
         Assert.Equal(("Roof", 6000), (Show<string>("ProjectController.actualProject.name"), T.widths[1].vector.z));
         Assert.Equal(2, Show<TerrazzaSystem[]>(Model + "Systems").Length);
-        Assert.Equal(6f, Show<float[][]>(Model + "pillarOffsets")[1].Last(), 3);
+        Assert.Equal(6f, Offsets(1).Last());
     }
 }

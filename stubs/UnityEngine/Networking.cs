@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net.Http;
 using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace UnityEngine.Networking
@@ -83,6 +84,8 @@ namespace UnityEngine.Networking
         // Host name -> "address:port" on this machine; the host program fills it from a command-line option.
         internal static readonly Dictionary<string, string> hosts = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
         static readonly HttpClient client = new HttpClient();
+        // requests sent and not yet done: the host runs frames until they settle
+        internal static int inFlight;
         readonly Dictionary<string, string> headers = new Dictionary<string, string>();
         volatile bool done;
 
@@ -121,7 +124,8 @@ namespace UnityEngine.Networking
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
-            Task.Run(Send);
+            Interlocked.Increment(ref inFlight);
+            Task.Run(Send).ContinueWith(_ => Interlocked.Decrement(ref inFlight));
             return new UnityWebRequestAsyncOperation(this);
         }
 
