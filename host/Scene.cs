@@ -252,7 +252,7 @@ public static class Scene
         ["TerrazzaInspector.WallItems"] = "3",
         ["TerrazzaInspector.RoofItems"] = "3",
         // issue 8: glazing and shading (W17/W50 setters only on the products the jobs use, Terrazzas 1 and
-        // Pure, to keep the scene's load time; click targets on layers 10 pillars, 11 glazing)
+        // Pure, to keep the scene's load time; a click target is its selector's collider)
         ["TerrazzaUBE.UbeSystems"] = "5",
         ["TerrazzaController.PurePrefabs[0]"] = "UbeSystem.Seventeens=1 UbeSystem.Fifties=1",
         ["UbeSystem.Classic"] = "Distributor.Centers=10",
@@ -265,9 +265,7 @@ public static class Scene
         ["FiftySetter.Elements"] = "16",
         ["FiftyElement.thisTransform"] = "up",
         ["FiftyElement.FiftyTypes"] = "3",
-        ["FiftyElement.PillarSelectScript"] = "SphereCollider layer:11",
         ["FiftyElement.ClickTarget"] = "field:PillarSelectScript",
-        ["PillarSetter.PillarSelectScript"] = "SphereCollider layer:10",
         ["PillarSetter.ClickTarget"] = "field:PillarSelectScript",
         ["UbeInspector.Headers"] = "5",
         ["UbeInspector.Contents"] = "5",

@@ -107,6 +107,7 @@ namespace UnityEngine
             creatingAssets = loading = false;
             frameCount = 0; Time.time = 0;
             Input.Reset();
+            Screen.width = 1920; Screen.height = 1080;
             context = new PlayerLoopContext();
             SynchronizationContext.SetSynchronizationContext(context);
         }
