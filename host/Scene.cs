@@ -35,7 +35,8 @@ public static class Scene
     // it empty, "Type.field=a,b" sets that row for the placeholder's own parts; "Type.field[i]" adds
     // words to one array element; a row on a number or bool field sets its value.
     // "mask:N" gives a LayerMask field its bits; "sphere:R" adds a ground collider (see Build);
-    // "field:F" points at the object of the owner's earlier field F (see Make).
+    // "field:F" points at the object of the owner's earlier field F (see Make); "lazy" builds a prefab
+    // on its first Instantiate.
     static readonly Dictionary<string, string> Table = new Dictionary<string, string>
     {
         ["Button"] = "Image",
@@ -58,7 +59,7 @@ public static class Scene
         ["Carousel.Dots"] = "4",
         ["Carousel.Content"] = "children:5",
         // issue 6: awnings
-        ["AwningsController.AwningPrefabs"] = "7 prefab AwningVariables",
+        ["AwningsController.AwningPrefabs"] = "7 prefab lazy AwningVariables",
         ["AwningsController.AwningPrefabs[0]"] = "AwningVariables.CenterParts=2",
         ["AwningsController.AwningPrefabs[4]"] = "AwningVariables.CenterParts=2",
         ["AwningsController.AwningPrefabs[5]"] = "AwningVariables.CenterParts=2",
@@ -166,20 +167,20 @@ public static class Scene
         ["PictureComposer.ExampleButtons"] = "3",
         ["PictureComposer.Examples"] = "3",
         // issue 7: patio roofs (per product: Systems, PillarSystems, singleFront)
-        ["TerrazzaController.TerrazzaPrefabs"] = "12 prefab Terrazzas",
-        ["TerrazzaController.TerrazzaPrefabs[1]"] = "Terrazzas.Systems=2 Terrazzas.PillarSystems=2 UbeSystem.Seventeens=7 UbeSystem.Fifties=7",
+        ["TerrazzaController.TerrazzaPrefabs"] = "12 prefab lazy Terrazzas",
+        ["TerrazzaController.TerrazzaPrefabs[1]"] = "Terrazzas.Systems=2 Terrazzas.PillarSystems=2",
         ["TerrazzaController.TerrazzaPrefabs[2]"] = "Terrazzas.Systems=2 Terrazzas.singleFront=true",
         ["TerrazzaController.TerrazzaPrefabs[3]"] = "Terrazzas.Systems=3 Terrazzas.singleFront=true",
         ["TerrazzaController.TerrazzaPrefabs[10]"] = "Terrazzas.Systems=2 Terrazzas.singleFront=true",
         ["TerrazzaController.TerrazzaPrefabs[11]"] = "Terrazzas.Systems=3 Terrazzas.singleFront=true",
-        ["TerrazzaController.SempraPrefabs"] = "12 prefab Terrazzas",
+        ["TerrazzaController.SempraPrefabs"] = "12 prefab lazy Terrazzas",
         ["TerrazzaController.SempraPrefabs[1]"] = "Terrazzas.Systems=2 Terrazzas.PillarSystems=2",
         ["TerrazzaController.SempraPrefabs[2]"] = "Terrazzas.Systems=2 Terrazzas.singleFront=true",
         ["TerrazzaController.SempraPrefabs[3]"] = "Terrazzas.Systems=3 Terrazzas.singleFront=true",
         ["TerrazzaController.SempraPrefabs[10]"] = "Terrazzas.Systems=2 Terrazzas.singleFront=true",
         ["TerrazzaController.SempraPrefabs[11]"] = "Terrazzas.Systems=3 Terrazzas.singleFront=true",
-        ["TerrazzaController.PurePrefabs"] = "1 prefab Terrazzas",
-        ["TerrazzaController.PergolaPrefabs"] = "1 prefab Terrazzas",
+        ["TerrazzaController.PurePrefabs"] = "1 prefab lazy Terrazzas",
+        ["TerrazzaController.PergolaPrefabs"] = "1 prefab lazy Terrazzas",
         ["TerrazzaController.PergolaPrefabs[0]"] = "Terrazzas.PillarSystems=0 Terrazzas.PVSystems=9 Terrazzas.Housing=1 Terrazzas.ube=none",
         ["PVSystem.objects"] = "1",
         ["MenuSwitcher.SpecialItemsItems"] = "1",
@@ -191,6 +192,7 @@ public static class Scene
         ["TerrazzaController.PureIcons"] = "1",
         ["TerrazzaController.GroupParent"] = "VerticalLayoutGroup",
         ["TerrazzaController.GroupPrefab"] = "prefab UIGroup",
+        ["TerrazzaController.actualTerrazzas"] = "none",
         ["Terrazzas.Systems"] = "1",
         ["Terrazzas.PillarSystems"] = "1",
         ["Terrazzas.Dimensions"] = "1",
@@ -251,10 +253,10 @@ public static class Scene
         ["TerrazzaInspector.AddOnItems"] = "37",
         ["TerrazzaInspector.WallItems"] = "3",
         ["TerrazzaInspector.RoofItems"] = "3",
-        // issue 8: glazing and shading (W17/W50 setters only on the products the jobs use, Terrazzas 1 and
-        // Pure, to keep the scene's load time; a click target is its selector's collider)
+        // issue 8: glazing and shading (a click target is its selector's collider)
         ["TerrazzaUBE.UbeSystems"] = "5",
-        ["TerrazzaController.PurePrefabs[0]"] = "UbeSystem.Seventeens=1 UbeSystem.Fifties=1",
+        ["UbeSystem.Seventeens"] = "7",
+        ["UbeSystem.Fifties"] = "7",
         ["UbeSystem.Classic"] = "Distributor.Centers=10",
         ["ClassicSetter.GlassPositions"] = "4",
         ["SeventeenSetter.thisTransform"] = "up",
@@ -313,6 +315,7 @@ public static class Scene
     static readonly Dictionary<Type, Component> instances = new Dictionary<Type, Component>();
     static readonly Dictionary<string, GameObject> shared = new Dictionary<string, GameObject>();
     static readonly Dictionary<GameObject, string> keys = new Dictionary<GameObject, string>();
+    static readonly Dictionary<GameObject, Action> lazy = new Dictionary<GameObject, Action>();
 
     public static T Get<T>() where T : Component => (T)instances[typeof(T)];
     public static Component Get(Type type) => instances.TryGetValue(type, out var c) ? c : null;
@@ -325,6 +328,8 @@ public static class Scene
         instances.Clear();
         shared.Clear();
         keys.Clear();
+        lazy.Clear();
+        Runtime.loadAsset = go => { if (lazy.Remove(go, out var build)) build(); };
         Runtime.loading = true;
         // each on a RectTransform, as the UI under a canvas is (InspectorSwitcher sizes its parent's)
         // "on:Type" as a controller's row puts it on that (earlier) controller's object
@@ -344,7 +349,10 @@ public static class Scene
 
     static string Row(string key) => scoped.TryGetValue(key, out var row) || Table.TryGetValue(key, out row) ? row : "";
 
-    static IEnumerable<FieldInfo> SerializedReferences(Type type)
+    static FieldInfo[] SerializedReferences(Type type) =>
+        references.TryGetValue(type, out var fields) ? fields : references[type] = ReadReferences(type).ToArray();
+
+    static IEnumerable<FieldInfo> ReadReferences(Type type)
     {
         for (var t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType)
             foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
@@ -429,7 +437,24 @@ public static class Scene
         go.AddComponent<RectTransform>();
         if (!prefab) go.transform.SetParent(owner.transform, false);
         Runtime.creatingAssets = wasAssets;
-        Build(go, type, words, prefab ? 0 : depth);
+        if (prefab && words.Contains("lazy"))
+        {
+            // a large prefab is built on its first Instantiate, with the rows in force here
+            var rows = new Dictionary<string, string>(scoped);
+            if (typeof(Component).IsAssignableFrom(type)) go.AddComponent(Concrete(type));
+            lazy[go] = () =>
+            {
+                var outer = new Dictionary<string, string>(scoped);
+                scoped.Clear();
+                foreach (var r in rows) scoped[r.Key] = r.Value;
+                Runtime.loading = true;
+                Build(go, type, words, 0);
+                Runtime.loading = false;
+                scoped.Clear();
+                foreach (var r in outer) scoped[r.Key] = r.Value;
+            };
+        }
+        else Build(go, type, words, prefab ? 0 : depth);
         return Pick(go, type);
     }
 
@@ -536,6 +561,9 @@ public static class Scene
         triangles = new[] { 0, 2, 1, 2, 3, 1 },
     };
 
-    static Type FindType(string name) =>
+    static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
+    static readonly Dictionary<Type, FieldInfo[]> references = new Dictionary<Type, FieldInfo[]>();
+
+    static Type FindType(string name) => types.TryGetValue(name, out var type) ? type : types[name] =
         typeof(ProjectController).Assembly.GetType(name) ?? typeof(Object).Assembly.GetTypes().FirstOrDefault(t => t.Name == name && typeof(Component).IsAssignableFrom(t));
 }

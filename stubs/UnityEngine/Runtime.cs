@@ -95,6 +95,8 @@ namespace UnityEngine
         internal static readonly List<Behaviour> behaviours = new List<Behaviour>();
         static readonly List<Object> pendingDestroy = new List<Object>();
         internal static bool creatingAssets, loading;
+        // the host's asset loader: a prefab is loaded on its first Instantiate
+        internal static Action<GameObject> loadAsset;
         internal static int frameCount;
         internal static readonly List<string> errors = new List<string>();
         internal static PlayerLoopContext context = new PlayerLoopContext();
@@ -291,6 +293,7 @@ namespace UnityEngine
                 return copy;
             }
             var rootGo = original is Component oc ? oc.go : (GameObject)original;
+            if (rootGo.isAsset) loadAsset?.Invoke(rootGo);
             var map = new Dictionary<Object, Object>();
             bool wasLoading = loading, wasAssets = creatingAssets;
             loading = true; creatingAssets = true;
@@ -344,11 +347,19 @@ namespace UnityEngine
 
         static readonly Type[] core = { typeof(Object), typeof(Component), typeof(Behaviour), typeof(MonoBehaviour), typeof(Transform), typeof(RectTransform) };
 
-        static IEnumerable<FieldInfo> Fields(Type type)
+        // reflection read once per type: the fields Instantiate copies, and the serialized ones
+        static readonly Dictionary<Type, FieldInfo[]> copied = new Dictionary<Type, FieldInfo[]>(), serialized = new Dictionary<Type, FieldInfo[]>(),
+            plain = new Dictionary<Type, FieldInfo[]>();
+
+        static FieldInfo[] Fields(Type type) => Cached(copied, type, t => t.Assembly == engine ? (Func<FieldInfo, bool>)(f => !f.IsInitOnly) : Serialized);
+
+        static FieldInfo[] Cached(Dictionary<Type, FieldInfo[]> cache, Type type, Func<Type, Func<FieldInfo, bool>> keep)
         {
-            for (var t = type; t != null && !core.Contains(t); t = t.BaseType)
-                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (t.Assembly == engine ? !f.IsInitOnly : Serialized(f)) yield return f;
+            if (cache.TryGetValue(type, out var fields)) return fields;
+            var list = new List<FieldInfo>();
+            for (var t = type; t != null && !core.Contains(t) && t != typeof(object); t = t.BaseType)
+                list.AddRange(t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Where(keep(t)));
+            return cache[type] = list.ToArray();
         }
 
         static bool Serialized(FieldInfo f) =>
@@ -384,9 +395,8 @@ namespace UnityEngine
             var type = value.GetType();
             if (type.IsValueType || (type.Attributes & TypeAttributes.Serializable) == 0 && type.Assembly != engine) return value;
             var copy = Activator.CreateInstance(type, true);
-            for (var t = type; t != null && t != typeof(object); t = t.BaseType)
-                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    f.SetValue(copy, CopyValue(f.GetValue(value), map));
+            foreach (var f in Cached(plain, type, t => f => true))
+                f.SetValue(copy, CopyValue(f.GetValue(value), map));
             return copy;
         }
 
@@ -399,29 +409,27 @@ namespace UnityEngine
         static void Fill(object target, Type type, int depth)
         {
             if (depth > 7) return;
-            for (var t = type; t != null && !core.Contains(t) && t != typeof(object); t = t.BaseType)
-                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            foreach (var f in Cached(serialized, type, t => Serialized))
+            {
+                var ft = f.FieldType;
+                var v = f.GetValue(target);
+                if (v == null)
                 {
-                    if (!Serialized(f)) continue;
-                    var ft = f.FieldType;
-                    var v = f.GetValue(target);
-                    if (v == null)
-                    {
-                        if (ft == typeof(string)) v = "";
-                        else if (ft.IsArray) v = Array.CreateInstance(ft.GetElementType(), 0);
-                        else if (ft.IsGenericType) v = Activator.CreateInstance(ft);
-                        else if (!typeof(Object).IsAssignableFrom(ft) && ft.IsClass && !ft.IsAbstract) v = Activator.CreateInstance(ft, true);
-                        f.SetValue(target, v);
-                    }
-                    if (v == null || ft.IsPrimitive || ft.IsEnum || v is string || v is Object) continue;
-                    if (v is IList list)
-                    {
-                        for (int i = 0; i < list.Count; i++)
-                            if (list[i] != null && !(list[i] is Object) && !(list[i] is string) && !list[i].GetType().IsPrimitive && !list[i].GetType().IsEnum)
-                                Fill(list[i], list[i].GetType(), depth + 1);
-                    }
-                    else if (!ft.IsValueType && ft.Assembly != engine) Fill(v, ft, depth + 1);
+                    if (ft == typeof(string)) v = "";
+                    else if (ft.IsArray) v = Array.CreateInstance(ft.GetElementType(), 0);
+                    else if (ft.IsGenericType) v = Activator.CreateInstance(ft);
+                    else if (!typeof(Object).IsAssignableFrom(ft) && ft.IsClass && !ft.IsAbstract) v = Activator.CreateInstance(ft, true);
+                    f.SetValue(target, v);
                 }
+                if (v == null || ft.IsPrimitive || ft.IsEnum || v is string || v is Object) continue;
+                if (v is IList list)
+                {
+                    for (int i = 0; i < list.Count; i++)
+                        if (list[i] != null && !(list[i] is Object) && !(list[i] is string) && !list[i].GetType().IsPrimitive && !list[i].GetType().IsEnum)
+                            Fill(list[i], list[i].GetType(), depth + 1);
+                }
+                else if (!ft.IsValueType && ft.Assembly != engine) Fill(v, ft, depth + 1);
+            }
         }
     }
 }
