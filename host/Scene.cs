@@ -394,10 +394,10 @@ public static class Scene
             else if ((ft.IsPrimitive || ft.IsEnum) && Row(key) != "")
                 f.SetValue(target, ft.IsEnum ? Enum.Parse(ft, Row(key)) : Convert.ChangeType(Row(key), ft, System.Globalization.CultureInfo.InvariantCulture));
             // a [Serializable] class of the scripts: its references filled in turn
-            else if (!ft.IsArray && ft.IsSerializable && ft.Assembly == typeof(ProjectController).Assembly && f.GetValue(target) is object value && !ft.IsEnum)
+            else if (!ft.IsArray && Serializable(ft) && ft.Assembly == typeof(ProjectController).Assembly && f.GetValue(target) is object value && !ft.IsEnum)
                 Fill(owner, depth, value);
             // an array of [Serializable] classes or of values with a length in the table: each element filled in turn
-            else if (ft.IsArray && (et.IsValueType || et.IsSerializable && et != typeof(string)) && Length(key) > 0)
+            else if (ft.IsArray && (et.IsValueType || Serializable(et) && et != typeof(string)) && Length(key) > 0)
             {
                 var array = Array.CreateInstance(et, Length(key));
                 for (int i = 0; i < array.Length; i++)
@@ -410,6 +410,8 @@ public static class Scene
             }
         }
     }
+
+    static bool Serializable(Type t) => (t.Attributes & TypeAttributes.Serializable) != 0;
 
     // "mask:N" in a LayerMask field's row: the mask's bits (Unity's serialized value)
     static LayerMask Mask(string row) => row.Split(' ').Where(w => w.StartsWith("mask:")).Select(w => int.Parse(w.Substring(5))).FirstOrDefault();
