@@ -63,7 +63,7 @@ namespace UnityEngine
     public class Behaviour : Component
     {
         internal bool enabledSelf = true;
-        internal bool awoken, started, onEnableCalled;
+        internal bool awoken, started, onEnableCalled, listed;
 
         public bool enabled
         {

@@ -147,7 +147,7 @@ namespace UnityEngine
         internal static void Refresh(Behaviour b)
         {
             if (loading || b.destroyed || b.go.isAsset) return;
-            if (!behaviours.Contains(b)) behaviours.Add(b);
+            if (!b.listed) { b.listed = true; behaviours.Add(b); }
             bool active = b.go.activeInHierarchy;
             if (!active && b is MonoBehaviour mb) mb.StopAllCoroutines();
             if (active && !b.awoken) { b.awoken = true; Call(b, "Awake"); }
@@ -176,9 +176,7 @@ namespace UnityEngine
         internal static void EndLoad()
         {
             loading = false;
-            foreach (var g in AllSceneObjects().ToList())
-                foreach (var c in g.components.ToList())
-                    if (c is Behaviour b) Refresh(b);
+            foreach (var g in roots.ToList()) ActiveChanged(g);
         }
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string name)
@@ -251,6 +249,7 @@ namespace UnityEngine
                 c.go.components.Remove(c);
             }
             else obj.destroyed = true;
+            behaviours.RemoveAll(b => b.destroyed);
         }
 
         static void EndComponent(Component c)
@@ -260,7 +259,6 @@ namespace UnityEngine
                 if (b.onEnableCalled) { b.onEnableCalled = false; Call(b, "OnDisable"); }
                 if (b.awoken) Call(b, "OnDestroy");
                 if (b is MonoBehaviour mb) mb.StopAllCoroutines();
-                behaviours.Remove(b);
             }
             c.destroyed = true;
         }
