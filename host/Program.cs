@@ -237,7 +237,7 @@ public static class Program
             MemberInfo member = (MemberInfo)type.GetField(name, flags) ?? type.GetProperty(name, flags);
             // on an object, a component type name reads that component (e.g. Searcher.ColorList[1].button.ColorFabricButton)
             var go = (value as Component)?.gameObject ?? value as GameObject;
-            var ct = member == null && go != null ? typeof(ProjectController).Assembly.GetType(name) ?? typeof(Object).Assembly.GetTypes().FirstOrDefault(t => t.Name == name && typeof(Component).IsAssignableFrom(t)) : null;
+            var ct = member == null && go != null ? Scene.FindType(name) : null;
             if (member == null && ct == null) throw new ArgumentException(type.Name + " has no " + name);
             value = ct != null ? go.GetComponent(ct) : member is FieldInfo f ? f.GetValue(value) : ((PropertyInfo)member).GetValue(value);
             if (index >= 0) value = ((IList)value)[index];

@@ -435,9 +435,7 @@ public static class Scene
         bool prefab = words.Contains("prefab");
         bool wasAssets = Runtime.creatingAssets;
         Runtime.creatingAssets = prefab || wasAssets;
-        var go = new GameObject(name);
-        go.AddComponent<RectTransform>();
-        if (!prefab) go.transform.SetParent(owner.transform, false);
+        var go = Child(prefab ? null : owner.gameObject, name);
         Runtime.creatingAssets = wasAssets;
         if (prefab && words.Contains("lazy"))
         {
@@ -510,24 +508,23 @@ public static class Scene
     static void Tabs(GameObject go, int n, int depth)
     {
         for (int i = 0; i < 2 * n; i++)
-        {
-            var child = new GameObject((i < n ? "Header" : "Content") + i % n);
-            child.AddComponent<RectTransform>();
-            child.transform.SetParent(go.transform, false);
-            Build(child, typeof(GameObject), new[] { i < n ? "Button" : "VerticalLayoutGroup" }, depth + 1);
-        }
+            Build(Child(go, (i < n ? "Header" : "Content") + i % n), typeof(GameObject), new[] { i < n ? "Button" : "VerticalLayoutGroup" }, depth + 1);
     }
 
     // N children, each with the components named after the count (children:N:Type:Type)
     static void Children(GameObject go, string[] spec, int depth)
     {
         for (int i = 0; i < int.Parse(spec[0]); i++)
-        {
-            var child = new GameObject(go.name + " " + i);
-            child.AddComponent<RectTransform>();
-            child.transform.SetParent(go.transform, false);
-            Build(child, typeof(GameObject), spec.Skip(1), depth + 1);
-        }
+            Build(Child(go, go.name + " " + i), typeof(GameObject), spec.Skip(1), depth + 1);
+    }
+
+    // a UI placeholder object under its parent (none for a prefab's root)
+    static GameObject Child(GameObject parent, string name)
+    {
+        var child = new GameObject(name);
+        child.AddComponent<RectTransform>();
+        if (parent != null) child.transform.SetParent(parent.transform, false);
+        return child;
     }
 
     // the nearest object from the owner up its parents that carries the type ("up")
@@ -566,6 +563,6 @@ public static class Scene
     static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
     static readonly Dictionary<Type, FieldInfo[]> references = new Dictionary<Type, FieldInfo[]>();
 
-    static Type FindType(string name) => types.TryGetValue(name, out var type) ? type : types[name] =
+    public static Type FindType(string name) => types.TryGetValue(name, out var type) ? type : types[name] =
         typeof(ProjectController).Assembly.GetType(name) ?? typeof(Object).Assembly.GetTypes().FirstOrDefault(t => t.Name == name && typeof(Component).IsAssignableFrom(t));
 }
