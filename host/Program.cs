@@ -28,7 +28,6 @@ public static class Program
         {
             if (args[i] == "--data") data = args[++i];
             else if (args[i] == "--signin-standin") signIn = int.Parse(args[++i]);
-            else if (args[i] == "--host") { var map = args[++i].Split('='); UnityWebRequest.hosts[map[0]] = map[1]; }
         }
         Start(data);
         if (signIn > 0) SignInStandIn(signIn);
@@ -221,8 +220,13 @@ public static class Program
     public static object Value(string path)
     {
         var parts = path.Split('.');
-        object value = Root(parts[0]) ?? throw new ArgumentException("no object " + parts[0]);
-        foreach (var part in parts.Skip(1))
+        return Walk(Root(parts[0]) ?? throw new ArgumentException("no object " + parts[0]), parts.Skip(1));
+    }
+
+    // the value at the path's fields, properties, [indices] and component names from an object
+    public static object Walk(object value, IEnumerable<string> parts)
+    {
+        foreach (var part in parts)
         {
             var name = part;
             var index = -1;

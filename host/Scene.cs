@@ -58,7 +58,7 @@ public static class Scene
         ["ProjectController.AppVersion"] = "key:version",
         ["Carousel.Dots"] = "4",
         ["Carousel.Content"] = "children:5",
-        // issue 6: awnings
+        // awnings
         ["AwningsController.AwningPrefabs"] = "7 prefab lazy AwningVariables",
         ["AwningsController.AwningPrefabs[0]"] = "AwningVariables.CenterParts=2",
         ["AwningsController.AwningPrefabs[4]"] = "AwningVariables.CenterParts=2",
@@ -77,7 +77,12 @@ public static class Scene
         ["AwningsArm.ArmBarPrefab"] = "prefab MeshRenderer",
         ["Awnings.FrontFabrics"] = "1 MeshFilter",
         ["Awnings.BackFabrics"] = "1 MeshFilter",
-        ["Awnings.Dimensions"] = "1",
+        ["Awnings.Dimensions"] = "4",
+        ["Awnings.Dimensions[1]"] = "Dimensioning.direction=Depth",
+        ["Awnings.Dimensions[2]"] = "Dimensioning.direction=Height",
+        ["Awnings.Dimensions[3]"] = "Dimensioning.direction=HeightFront",
+        ["Dimensioning.DimensionUI"] = "inactive",
+        ["Dimensioning.LinePositions"] = "2",
         ["Dimensioning.ArrowLinePositions"] = "2",
         ["LedController.LedPrefab"] = "prefab AddOnSwitcher",
         ["AwningVariables.RotaryParts"] = "5",
@@ -118,7 +123,7 @@ public static class Scene
         ["MyHomeController.GroundTextures"] = "3",
         ["TextureGroup.textures"] = "2",
         ["MyHomeController.BuildingSystems"] = "4",
-        // issue 4: app shell
+        // app shell: sign-in, menus, quality, inputs
         ["Intro.LoginUI"] = "inactive",
         ["MenuSwitcher.Buttons"] = "3",
         ["MenuSwitcher.SwitchObjects"] = "3",
@@ -126,7 +131,7 @@ public static class Scene
         ["InspectorItem.MainInput"] = "CharacterCheck",
         ["InputField.placeholder"] = "Text",
         ["LookAtMe.Me"] = "@MainCamera",
-        // issue 5: projects
+        // projects: list, export sheet, montage thumbnails
         ["UIProject.Selected"] = "inactive",
         ["Intro.SaveLastProject"] = "inactive",
         ["Intro.ActivesOnStart"] = "1",
@@ -134,12 +139,12 @@ public static class Scene
         ["ExportInfo.TextPrefab"] = "prefab LanguageEntry",
         ["PictureComposer.UserPrefab"] = "prefab PictureConfigButton",
         ["PictureConfigButton.Labels"] = "1",
-        // issue 10: sharing
+        // sharing
         ["Sharing.Eye"] = "@MainCamera",
         ["Sharing.ShareUI"] = "inactive",
         ["Sharing.ShareThumbnails"] = "6 children:1:Button",
         ["ExportInfo.EmptyLinePrefab"] = "prefab",
-        // issue 9: my home, decorations, click on 3D objects, photo montage (layers: 8 ground, 9 decorations, 10 pillars, 11 glazing)
+        // my home, decorations, click on 3D objects, photo montage (layers: 8 ground, 9 decorations, 10 pillars, 11 glazing)
         ["MyHomeController.MyHomeObjects"] = "sphere:10000 layer:8",
         ["MyHomeController.MainEye"] = "@MainCamera",
         ["MyHomeController.DecoObjects"] = "2 prefab",
@@ -166,19 +171,19 @@ public static class Scene
         ["PictureComposer.HelpSprites"] = "4",
         ["PictureComposer.ExampleButtons"] = "3",
         ["PictureComposer.Examples"] = "3",
-        // issue 7: patio roofs (per product: Systems, PillarSystems, singleFront)
+        // patio roofs (per product: Systems, PillarSystems, singleFront)
         ["TerrazzaController.TerrazzaPrefabs"] = "12 prefab lazy Terrazzas",
         ["TerrazzaController.TerrazzaPrefabs[1]"] = "Terrazzas.Systems=2 Terrazzas.PillarSystems=2",
-        ["TerrazzaController.TerrazzaPrefabs[2]"] = "Terrazzas.Systems=2 Terrazzas.singleFront=true",
-        ["TerrazzaController.TerrazzaPrefabs[3]"] = "Terrazzas.Systems=3 Terrazzas.singleFront=true",
-        ["TerrazzaController.TerrazzaPrefabs[10]"] = "Terrazzas.Systems=2 Terrazzas.singleFront=true",
-        ["TerrazzaController.TerrazzaPrefabs[11]"] = "Terrazzas.Systems=3 Terrazzas.singleFront=true",
+        ["TerrazzaController.TerrazzaPrefabs[2]"] = "Terrazzas.Systems=2 Terrazzas.singleFront=true TerrazzaSystem.Dimensions=3",
+        ["TerrazzaController.TerrazzaPrefabs[3]"] = "Terrazzas.Systems=3 Terrazzas.singleFront=true TerrazzaSystem.Dimensions=3",
+        ["TerrazzaController.TerrazzaPrefabs[10]"] = "Terrazzas.Systems=2 Terrazzas.singleFront=true TerrazzaSystem.Dimensions=3",
+        ["TerrazzaController.TerrazzaPrefabs[11]"] = "Terrazzas.Systems=3 Terrazzas.singleFront=true TerrazzaSystem.Dimensions=3",
         ["TerrazzaController.SempraPrefabs"] = "12 prefab lazy Terrazzas",
         ["TerrazzaController.SempraPrefabs[1]"] = "Terrazzas.Systems=2 Terrazzas.PillarSystems=2",
-        ["TerrazzaController.SempraPrefabs[2]"] = "Terrazzas.Systems=2 Terrazzas.singleFront=true",
-        ["TerrazzaController.SempraPrefabs[3]"] = "Terrazzas.Systems=3 Terrazzas.singleFront=true",
-        ["TerrazzaController.SempraPrefabs[10]"] = "Terrazzas.Systems=2 Terrazzas.singleFront=true",
-        ["TerrazzaController.SempraPrefabs[11]"] = "Terrazzas.Systems=3 Terrazzas.singleFront=true",
+        ["TerrazzaController.SempraPrefabs[2]"] = "Terrazzas.Systems=2 Terrazzas.singleFront=true TerrazzaSystem.Dimensions=3",
+        ["TerrazzaController.SempraPrefabs[3]"] = "Terrazzas.Systems=3 Terrazzas.singleFront=true TerrazzaSystem.Dimensions=3",
+        ["TerrazzaController.SempraPrefabs[10]"] = "Terrazzas.Systems=2 Terrazzas.singleFront=true TerrazzaSystem.Dimensions=3",
+        ["TerrazzaController.SempraPrefabs[11]"] = "Terrazzas.Systems=3 Terrazzas.singleFront=true TerrazzaSystem.Dimensions=3",
         ["TerrazzaController.PurePrefabs"] = "1 prefab lazy Terrazzas",
         ["TerrazzaController.PergolaPrefabs"] = "1 prefab lazy Terrazzas",
         ["TerrazzaController.PergolaPrefabs[0]"] = "Terrazzas.PillarSystems=0 Terrazzas.PVSystems=9 Terrazzas.Housing=1 Terrazzas.ube=none",
@@ -209,19 +214,27 @@ public static class Scene
         ["VerticalShadow.VertiPlusSetter"] = "1",
         ["TerrazzaSystem.transform"] = "up",
         ["TerrazzaSystem.rotationPivots"] = "1",
-        ["TerrazzaSystem.parts"] = "1",
+        ["TerrazzaSystem.parts"] = "2",
+        ["TerrazzaSystem.parts[0]"] = "PartScaler.direction=Depth PartScaler.Scalers=2,MeshRenderer",
+        ["TerrazzaSystem.parts[1]"] = "PartScaler.Scalers=1,MeshRenderer",
         ["TerrazzaSystem.heatings"] = "1",
         ["TerrazzaSystem.distributedRoofBars"] = "Distributor.Centers=24",
         ["TerrazzaSystem.distributedLeds"] = "1 Distributor.AddOnSwitchers=1",
         ["TerrazzaSystem.sObjects"] = "1",
         ["TerrazzaSystem.lObjects"] = "1",
-        ["TerrazzaSystem.distributedDesignLeds"] = "1",
+        ["TerrazzaSystem.distributedDesignLeds"] = "1 Distributor.AddOnSwitchers=1",
         ["TerrazzaSystem.distributedHeatingsBack"] = "1",
         ["TerrazzaSystem.distributedHeatingsFront"] = "1",
         ["TerrazzaSystem.Toppers"] = "1",
         ["TerrazzaSystem.Subbers"] = "1",
-        ["TerrazzaSystem.Dimensions"] = "1",
-        ["WallController.Walls"] = "3 MeshRenderer",
+        ["TerrazzaSystem.Dimensions"] = "4",
+        ["TerrazzaSystem.Dimensions[0]"] = "Dimensioning.direction=Depth",
+        ["TerrazzaSystem.Dimensions[1]"] = "Dimensioning.direction=Height",
+        ["TerrazzaSystem.Dimensions[2]"] = "Dimensioning.direction=HeightFront",
+        ["WallController.Walls"] = "3",
+        ["WallController.Walls[0]"] = "up:TerrazzaSystem.parts[0].Scalers[0]",
+        ["WallController.Walls[1]"] = "up:TerrazzaSystem.parts[1].Scalers[0]",
+        ["WallController.Walls[2]"] = "up:TerrazzaSystem.parts[0].Scalers[1]",
         ["SystemRoof.MainGlasses"] = "8",
         ["SystemRoof.Vents"] = "8",
         ["SystemRoof.VentLasts"] = "8",
@@ -253,7 +266,7 @@ public static class Scene
         ["TerrazzaInspector.AddOnItems"] = "37",
         ["TerrazzaInspector.WallItems"] = "3",
         ["TerrazzaInspector.RoofItems"] = "3",
-        // issue 8: glazing and shading (a click target is its selector's collider)
+        // glazing and shading (a click target is its selector's collider)
         ["TerrazzaUBE.UbeSystems"] = "5",
         ["UbeSystem.Seventeens"] = "7",
         ["UbeSystem.Fifties"] = "7",
@@ -427,6 +440,9 @@ public static class Scene
         if (sharedName != null) return Pick(SharedObject(sharedName.Substring(1)), type);
         if (!typeof(Component).IsAssignableFrom(type) && type != typeof(GameObject)) return Asset(type, name);
         if (words.Contains("up")) return Up(owner.transform, type);
+        // "up:Type.path": the object at the path from the nearest Type up the owner's parents (a wall that a part scaler scales)
+        if (words.FirstOrDefault(w => w.StartsWith("up:")) is string up)
+            return Pick(((Component)Program.Walk(Up(owner.transform, FindType(up.Split('.')[0].Substring(3))), up.Split('.').Skip(1))).gameObject, type);
         if (words.Contains("none")) return null;
         // "field:F": the object that the owner's earlier field F points at (a click target carrying the selector)
         if (words.FirstOrDefault(w => w.StartsWith("field:")) is string field)

@@ -28,16 +28,28 @@ public class FiftySetter : MonoBehaviour
         count = Mathf.Clamp(count, fifty.count.vector.x, fifty.count.vector.y);
         fifty.count.vector.z = count;
 
-        int eWidth = width / count;
+        int autoCount = 0;
+        int fixedWidth = 0;
+        for (int i = 0; i < count; i++)
+        {
+            fifty.elements[i].width.vector.x = minElementWidth;
+            fifty.elements[i].width.vector.y = maxElementWidth;
+            if (fifty.elements[i].autoWidth) autoCount++;
+            else fixedWidth += fifty.elements[i].width.vector.z;
+        }
+
+        int eWidth = (width - fixedWidth) / Mathf.Max(autoCount, 1);
+        int zPos = 0;
 
         for (int i = 0; i < Elements.Length; i++)
         {
             if(i < count)
             {
+                if (fifty.elements[i].autoWidth) fifty.elements[i].width.vector.z = eWidth;
                 Elements[i].gameObject.SetActive(true);
                 Elements[i].Init(system, part, i);
-                Elements[i].Set(fifty.elements[i], eWidth, heightFront, eWidth * i);
-                fifty.elements[i].width.vector.z = eWidth;
+                Elements[i].Set(fifty.elements[i], fifty.elements[i].width.vector.z, heightFront, zPos);
+                zPos += fifty.elements[i].width.vector.z;
             }
             else
             {

@@ -178,7 +178,9 @@ public class GlazingTests : AppTest
         Assert.Equal(1.081f, Show<Transform>(E + "[1].WindowFrame").localPosition.y, 3);
         Runs("UbeController.WFiftyElementAutoWidth [4,1,1,false]", "UbeController.WFiftyElementWidth [4,1,1,\"900\"]");
         Assert.False(U(4).fiftys[1].elements[1].autoWidth);
-        Assert.Equal(610, U(4).fiftys[1].elements[1].width.vector.z);
+        // a typed width in 700..1000 is kept, the automatic elements share the rest, each placed after the one before
+        Assert.Equal((900, 466), (U(4).fiftys[1].elements[1].width.vector.z, U(4).fiftys[1].elements[2].width.vector.z));
+        Assert.Equal(1.366f, Z(E + "[2]"), 3);
         Run("UbeController.WFiftyElementType [4,1,1,0]");
         Assert.True(Off(E + "[1].Frame"));
 

@@ -229,6 +229,9 @@ public class PatioRoofTests : AppTest
         Assert.Equal((1500, 1900, 0), (T.walls[0].vector.z, T.walls[1].vector.z, T.walls[2].vector.z));
         Assert.True(Alert("WallItems[1]"));
         Assert.Equal(1.5f, Show<Transform>(Sys + "walls.Walls[0]").localScale.y, 3);
+        // the side walls as deep as the roof and the back wall as wide, however often they are set
+        Assert.Equal(3.2f, Show<Transform>(Sys + "walls.Walls[0]").localScale.x, 3);
+        Assert.Equal(4.2f, Show<Transform>(Sys + "walls.Walls[1]").localScale.z, 3);
         Assert.True(Show<Transform>(Sys + "walls.Walls[0]").GetComponent<Renderer>().enabled);
         Assert.False(Show<Transform>(Sys + "walls.Walls[2]").GetComponent<Renderer>().enabled);
     }
@@ -247,6 +250,7 @@ public class PatioRoofTests : AppTest
         Assert.True(On(Items + "AddOnItems[10]"));
         Tc("SwitchLedDesign true");
         Assert.True(T.addOns.ledDesign.isOn);
+        Assert.Equal("OnMaterial", Show<Renderer>(Sys + "distributedDesignLeds[0].AddOnSwitchers[0].AddOnRenderer").sharedMaterial.name);
         Tc("ShowLeds [0,false]");
         Assert.False(On(Sys + "distributedLeds[0].AddOnObjects[0]"));
         Assert.False(On(Items + "AddOnItems[2]"));

@@ -200,14 +200,24 @@ public class ProjectTests : AppTest
         Start();
         NewAwning();
         Run("ProjectController.SwitchDimensions");
-        var dimension = Show<Dimensioning>("Awnings.Dimensions[0]");
-        Assert.True(dimension.DimensionUI.activeSelf);
-        Assert.Equal("5500", dimension.DimensionText.text);
+        var dimensions = Show<Dimensioning[]>("Awnings.Dimensions");
+        Assert.All(dimensions, d => Assert.True(d.DimensionUI.activeSelf));
+        Assert.Equal(new[] { "5500", "2977", "LEW 2400", "UK 2400" }, dimensions.Select(d => d.DimensionText.text));
         Assert.True(Show<bool>("Awnings.Dimensions[0].arrowLine.active"));
         Assert.Equal(6, Show<List<Vector3>>("Awnings.Dimensions[0].arrowLine.points3").Count);
+        Assert.Equal(2, Show<List<Vector3>>("Awnings.Dimensions[3].line.points3").Count);
         Run("ProjectController.SwitchDimensions false");
-        Assert.False(dimension.DimensionUI.activeSelf);
+        Assert.DoesNotContain(dimensions, d => d.DimensionUI.activeSelf);
         Assert.False(Show<bool>("Awnings.Dimensions[0].arrowLine.active"));
+
+        // a patio roof measures each segment; on a single front the overall width instead of the segment's
+        Run("TerrazzaController.TerrazzasStart Terrazzas");
+        Run("TerrazzaController.SelectProduct 1");
+        Run("ProjectController.SwitchDimensions true");
+        Assert.Equal(new[] { "4000", "LEW 2500", "LEE 2000", "3000" }, Show<Dimensioning[]>("TerrazzaController.actualTerrazzas.Systems[0].Dimensions").Select(d => d.DimensionText.text));
+        Run("TerrazzaController.SelectProduct 3");
+        Assert.Equal(3, Show<Dimensioning[]>("TerrazzaController.actualTerrazzas.Systems[0].Dimensions").Length);
+        Assert.Equal("10000", Show<string>("TerrazzaController.actualTerrazzas.Dimensions[0].DimensionText.text"));
     }
 
     [Fact]

@@ -86,8 +86,8 @@ public class ShellTests : AppTest
             Assert.Equal("de-DE", (string)body["Language"]);
             Assert.Equal("Desktop", (string)body["DeviceModel"]);
 
+            // nothing listens on the mapped port any more
             StandIns.SignInStandIn.Stop();
-            UnityWebRequest.hosts[host] = "127.0.0.1:" + FreePort();
             Run("Intro.LoginUI.SetActive false");
             Run("Intro.RetailerLogin");
             Assert.True(Show<bool>("Intro.LoginUI.activeSelf"));

@@ -1,6 +1,6 @@
 // Stand-in for Unity's UnityEngine.Networking (UnityWebRequest, upload/download handlers, multipart
 // form sections) and UnityEngine.WWW: real HTTP through HttpClient, file:// URLs and paths read from
-// disk, host names mapped to local addresses (UNITY_STANDIN_HOSTS or UnityWebRequest.hosts).
+// disk, the sign-in host name mapped to the sign-in stand-in on this machine (UnityWebRequest.hosts).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -81,7 +81,7 @@ namespace UnityEngine.Networking
     {
         public enum Result { InProgress, Success, ConnectionError, ProtocolError, DataProcessingError }
 
-        // Host name -> "address:port" on this machine; the host program fills it from a command-line option.
+        // Host name -> "address:port" on this machine; the host program maps the sign-in host to its stand-in (--signin-standin).
         internal static readonly Dictionary<string, string> hosts = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
         static readonly HttpClient client = new HttpClient();
         // requests sent and not yet done: the host runs frames until they settle
@@ -131,16 +131,7 @@ namespace UnityEngine.Networking
 
         public void Dispose() { }
 
-        static string MappedAddress(string host)
-        {
-            if (hosts.TryGetValue(host, out var address)) return address;
-            foreach (var entry in (Environment.GetEnvironmentVariable("UNITY_STANDIN_HOSTS") ?? "").Split(','))
-            {
-                int eq = entry.IndexOf('=');
-                if (eq > 0 && string.Equals(entry.Substring(0, eq).Trim(), host, StringComparison.OrdinalIgnoreCase)) return entry.Substring(eq + 1).Trim();
-            }
-            return null;
-        }
+        static string MappedAddress(string host) => hosts.TryGetValue(host, out var address) ? address : null;
 
         async Task Send()
         {
