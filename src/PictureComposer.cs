@@ -109,15 +109,15 @@ public class PictureComposer : MonoBehaviour {
 
 	private IEnumerator LoadUserImage(string fileName, string label) {
 		string readPath = Path.Combine(Application.persistentDataPath, fileName + fileExtension);
+		PictureConfigButton button = Instantiate(UserPrefab, UserContent);
+		userConfigButtons.Add(button);
+		int index = userConfigButtons.IndexOf(button);
+		button.MainButton.onClick.AddListener(() => { SelectUserThumb(index); });
 
 		yield return AsyncLoader.GetBytesAsync(readPath, "GET", (returnData) => {
 			if (returnData != null) {
 				string base64String = Encoding.UTF8.GetString(returnData, 0, returnData.Length);
-				PictureConfigButton button = Instantiate(UserPrefab, UserContent);
 				button.Set(StringToTexture(base64String), null, label);
-				userConfigButtons.Add(button);
-				int index = userConfigButtons.IndexOf(button);
-				button.MainButton.onClick.AddListener(() => { SelectUserThumb(index); });
 			}
 		});
 	}

@@ -262,6 +262,19 @@ public class MyHomeTests : AppTest
         Run("PictureComposer.Delete");
         Assert.Empty(Home.comps);
         Assert.Empty(Directory.GetFiles(Files, "*.uimg"));
+
+        // thumbnail i stands for composition i, whichever image loads first (here the first never does)
+        Dialog("PictureComposer.AddNew", Image("garden.jpg", 40, 20));
+        Dialog("PictureComposer.AddNew", Image("porch.jpg", 30, 30));
+        var first = Home.comps[0].file;
+        File.Delete(Path.Combine(Files, first + ".uimg"));
+        Run("PictureComposer.OpenUI");
+        Assert.Equal("2", Show<string>("PictureComposer.userConfigButtons[1].Labels[0].text"));
+        Run("PictureComposer.SelectUserThumb 1");
+        Run("PictureComposer.Select");
+        Assert.Equal(30, Show<Texture>("PictureComposer.MainPhoto.texture").width);
+        Run("PictureComposer.Delete");
+        Assert.Equal(first, Assert.Single(Home.comps).file);
     }
 
     [Fact]
