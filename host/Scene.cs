@@ -442,11 +442,14 @@ public static class Scene
         if (words.Contains("up")) return Up(owner.transform, type);
         // "up:Type.path": the object at the path from the nearest Type up the owner's parents (a wall that a part scaler scales)
         if (words.FirstOrDefault(w => w.StartsWith("up:")) is string up)
-            return Pick(((Component)Program.Walk(Up(owner.transform, FindType(up.Split('.')[0].Substring(3))), up.Split('.').Skip(1))).gameObject, type);
+        {
+            var path = up.Substring(3).Split('.');
+            return At(Up(owner.transform, FindType(path[0])), path.Skip(1), type);
+        }
         if (words.Contains("none")) return null;
         // "field:F": the object that the owner's earlier field F points at (a click target carrying the selector)
         if (words.FirstOrDefault(w => w.StartsWith("field:")) is string field)
-            return Pick(((Component)owner.GetType().GetField(field.Substring(6)).GetValue(owner)).gameObject, type);
+            return At(owner, new[] { field.Substring(6) }, type);
         if (depth > 6) return null;
         bool prefab = words.Contains("prefab");
         bool wasAssets = Runtime.creatingAssets;
@@ -545,6 +548,9 @@ public static class Scene
 
     // the nearest object from the owner up its parents that carries the type ("up")
     static Object Up(Transform t, Type type) => t == null ? null : Pick(t.gameObject, type) ?? Up(t.parent, type);
+
+    // the object at a path of fields from a component, as the type asked for
+    static Object At(Object from, IEnumerable<string> path, Type type) => Pick(((Component)Program.Walk(from, path)).gameObject, type);
 
     static Object Pick(GameObject go, Type type) =>
         type == typeof(GameObject) ? go : type == typeof(Transform) ? go.transform : (Object)go.GetComponent(type);
