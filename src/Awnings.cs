@@ -209,7 +209,7 @@ public class Awnings : MonoBehaviour
 
         if (FabricRoll != null)
         {
-            float multiplier = 1f - depthInMeters / awning.ext.y * 0.001f * 0.7f;
+            float multiplier = 1f - depthInMeters / (awning.ext.y * 0.001f) * 0.7f;
             FabricRoll.localScale = new Vector3(multiplier, multiplier, awning.width.z * 0.001f - fabricRollOffset * 2f);
         }
 

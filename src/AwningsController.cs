@@ -716,7 +716,7 @@ public class AwningsController : MonoBehaviour
 
         if(awning.index == 3)
         {
-            SwitchIKN(0);
+            actualAwnings.SwitchVariants(awning.type);
         }
     }
 

@@ -41,7 +41,7 @@ public class LedController : MonoBehaviour
     {
         int amount = Mathf.RoundToInt(width / distance);
 
-        float gap = (width - offset * 2) / (amount - 1);
+        float gap = amount > 1 ? (width - offset * 2) / (amount - 1) : 0;
         for (int i = 0; i < leds.Length; i++)
         {
             if (i < amount)

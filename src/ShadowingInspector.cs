@@ -396,7 +396,8 @@ public class ShadowingInspector : MonoBehaviour {
                             break;
                         case 9:
                             if(shadowing.roof.segments.vector.z > 1) {
-                                RoofItems[i].SetSlider(ShadowingController.Instance, "RoofsInOut", (float)shadowing.roof.inOuts[0].vector.y, shadowing.roof.inOuts[0].vector.z, 1, "vertitexBetweenPillarsHeightPreview");
+                                RoofItems[i].gameObject.SetActive(true);
+                                RoofItems[i].SetSlider(ShadowingController.Instance, "RoofsInOut", (float)shadowing.roof.inOuts[1].vector.y, shadowing.roof.inOuts[1].vector.z, 1, "vertitexBetweenPillarsHeightPreview");
                             }
                             else {
                                 RoofItems[i].gameObject.SetActive(false);

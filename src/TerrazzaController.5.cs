@@ -758,7 +758,7 @@ public partial class TerrazzaController : MonoBehaviour
             {
                 for (int i = 0; i < actualTerrazza.specials.Length; i++)
                 {
-                    if(actualTerrazza.terrazzaPillars.pillarSets[indices[0]].pillars[indices[1]].sideOffset.vector.z > 0)
+                    if(actualTerrazza.terrazzaPillars.pillarSets[indices[0]].pillars[indices[1]].sideOffset.vector.z != 0)
                     {
                         actualTerrazza.specials[i].available = false;
                         actualTerrazza.specials[i].selected = false;
@@ -788,7 +788,7 @@ public partial class TerrazzaController : MonoBehaviour
                 actualTerrazza.shadowing.verticals[0].selected = false;
             }
         }
-        else if (indices[0] == lastPillarSet && indices[1] == actualTerrazza.terrazzaPillars.pillarSets[lastPillarSet].count.vector.z - 1)
+        else if (indices[0] == lastPillarSet && indices[1] == actualTerrazzas.PillarSystems[lastPillarSet].activeCount - 1)
         {
             if (actualTerrazza.shadowing.verticals[1].type != 2)
             {

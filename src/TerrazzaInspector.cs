@@ -197,6 +197,7 @@ public class TerrazzaInspector : MonoBehaviour
                         }
                         break;
                     case 2:
+                        PillarItems[i].gameObject.SetActive(true);
                         PillarItems[i].SetInt(TerrazzaControllerScript, "PillarCount", new object[] { 0 }, false, IsClamped(ProjectController.Instance.pillarCountClamped, 0), terrazza.terrazzaPillars.pillarSets[0].count.key, null, terrazza.terrazzaPillars.pillarSets[0].count.vector.z.ToString());
                         break;
                     case 3:

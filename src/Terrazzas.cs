@@ -289,7 +289,7 @@ public class Terrazzas : MonoBehaviour
 
             if (terrazza.cat == 2)
             {
-                extend = terrazza.depths[a].vector.z;
+                extend = terrazza.depths[terrazza.depths.Length > 1 ? a : 0].vector.z;
             }
             else
             {
@@ -355,7 +355,7 @@ public class Terrazzas : MonoBehaviour
                     
                     Systems[a].roof.Set(overallDepth, extend, overhang, terrazza.widths[a].vector.z, roofCount, singleFront, vents);
 
-                    extend += terrazza.model.roofOverhangs[0].vector.z;
+                    extend += overhang;
                 }
                 else
                 {
@@ -463,7 +463,7 @@ public class Terrazzas : MonoBehaviour
                     terrazza.terrazzaPillars.pillarSets[a],
                     terrazza.terrazzaPillars.steelInGutter.selected, 
                     terrazza.widths[a].vector.z,
-                    terrazza.depths[a].vector.z, 
+                    terrazza.depths[terrazza.depths.Length > 1 ? a : 0].vector.z, 
                     terrazza.heightFront.vector.z + (int)frontPlus[a], 
                     terrazza.walls[1].vector.z, 
                     terrazza.terrazzaPillars.typeIndex,

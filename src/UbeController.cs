@@ -25,7 +25,7 @@ public class UbeController : MonoBehaviour {
         ProjectController.Instance.actualProject.terrazza.ube.underSystems[index].classicType = type;
         
         if (type < 2) {
-            LowerType(new object[3] { index, null, 0 });
+            ProjectController.Instance.actualProject.terrazza.ube.underSystems[index].lowerType = 0;
         }
         
         ProjectController.Instance.RefreshTerrazza();
@@ -255,7 +255,7 @@ public class UbeController : MonoBehaviour {
         } else if (width <= 4600) {
             minBoard = 4;
         } else if (width <= 4800) {
-            minBoard = 2;
+            minBoard = 4;
         } else if (width <= 4900 && heightFront <= 2700) {
             minBoard = 4;
         } else if (width <= 5100 && heightFront <= 2600) {

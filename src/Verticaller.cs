@@ -122,7 +122,7 @@ public class Verticaller : MonoBehaviour
 					}
 
 					// If the second pillar is already past the limit, index stays 0, so this part
-					// gets zero width and Second spans the whole length.
+					// gets zero width and Second spans the whole length, and both stay hidden.
 					firstWidth = pillarOffsets[index] - pillarOffsets[0];
 					float secondW = pillarOffsets[pillarOffsets.Length - 1] - pillarOffsets[index];
 
@@ -141,8 +141,11 @@ public class Verticaller : MonoBehaviour
 						Second.WidthScalers[i].Set(secondW * 1000);
 					}
 
-					Show(true);
-					vertical.selected = true;
+					if (index == 1)
+					{
+						Show(true);
+						vertical.selected = true;
+					}
 				}
 				else
 				{

@@ -217,9 +217,9 @@ public class VolantController : MonoBehaviour
 
 	public void SetMask()
 	{
-		// Always reads the awning's type, even when a terrace is active. Type 0 hides the standard
-		// valance and returns before the mask and tiling are touched.
-		int maskIndex = ProjectController.Instance.actualProject.awning.volant.type;
+		// Reads the terrace's type when a terrace is active, else the awning's. Type 0 hides the
+		// standard valance and returns before the mask and tiling are touched.
+		int maskIndex = ProjectController.Instance.isTerrazza ? ProjectController.Instance.actualProject.terrazza.addOns.volant.type : ProjectController.Instance.actualProject.awning.volant.type;
 
 		//Standard Mask for volant
 		if (maskIndex == 0)
@@ -246,14 +246,15 @@ public class VolantController : MonoBehaviour
 	public void SetPlus(int index)
 	{
 		// Fabric rotation on the plus part is requested only when the stored extension index is
-		// above 0.
-		if (ProjectController.Instance.actualProject.awning.volant.type == 0)
+		// above 0. The terrace's valance is read when a terrace is active, else the awning's.
+		AwningVolant volant = ProjectController.Instance.isTerrazza ? ProjectController.Instance.actualProject.terrazza.addOns.volant : ProjectController.Instance.actualProject.awning.volant;
+		if (volant.type == 0)
 		{
 			ShowPlus(index, false, false);
 		}
 		else
 		{
-			ShowPlus(index, true, ProjectController.Instance.actualProject.awning.volant.ext > 0);
+			ShowPlus(index, true, volant.ext > 0);
 			PlusSetters[index].SetTiling();
 		}
 	}

@@ -112,6 +112,16 @@ public class AwningTests : AppTest
         Assert.False(On("Awnings.Variants[0].Parts[0]"));
         Assert.True(On("Awnings.Variants[1].Parts[0]"));
         Assert.Equal("Typ K", Show<string>("AwningInspector.BasicItems[0].MainDropdown.captionText.text"));
+
+        // a saved type K reopens as it was, with nothing to undo
+        Run("AwningsController.Width 9000");
+        Run("ProjectController.SaveActualProject false");
+        Program.Quit();
+        Start();
+        Run("ProjectController.SelectProject 0");
+        Run("ProjectController.StartConfiguration");
+        Assert.Equal((1, 9000, 0), (Aw.type, Aw.width.z, Show<System.Collections.Generic.List<Project>>("ProjectController.UndoList").Count));
+        Assert.True(On("Awnings.Variants[1].Parts[0]"));
     }
 
     [Fact]
@@ -121,6 +131,7 @@ public class AwningTests : AppTest
         Run("AwningsController.InOut 1500");
         Assert.Equal(1500, Aw.inOut);
         Assert.Equal(1.5f, Show<Transform>("Awnings.ScaleDepthParts[0]").localScale.x, 3);
+        Assert.Equal(0.74f, Show<Transform>("Awnings.FabricRoll").localScale.x, 2); // the roll at 1.5 of 4 m: 1 - 1.5 / 4 * 0.7
         Assert.False(Show<bool>("AwningsController.AwningDimensions[0].DimensionText.enabled"));
         Assert.Equal(1500f, Show<float>("AwningInspector.AppearanceItems[0].MainSlider.value"));
     }

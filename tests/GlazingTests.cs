@@ -153,6 +153,8 @@ public class GlazingTests : AppTest
         Assert.True(U(0).sevenTeens[0].useStulp.selected);
         // two rails for four panels meeting in the middle, the handles on the meeting panels
         Assert.True(On(W + ".Rails[1]", W + ".wstGlasses[1].Handle", W + ".wstGlasses[2].Handle") && Off(W + ".Rails[2]", W + ".wstGlasses[0].Handle"));
+        Runs("UbeController.UseStulp [0,0,false]", "TerrazzaController.Depths [0,\"4700\"]", "UbeController.WSevenTeenCount [0,0,\"2\"]");
+        Assert.Equal(4, U(0).sevenTeens[0].count.vector.z); // at most 4800 wide still four panels
     }
 
     [Fact]
@@ -256,6 +258,14 @@ public class GlazingTests : AppTest
         Assert.True(On(Plus + "Standards[0]"));
         Run("TerrazzaController.SelectVertical [0,false]");
         Assert.True(Off(L + "Main", Si + "VerticalItems[7]"));
+        Program.Quit();
+
+        // a front over 6 m whose second pillar stands at 6.6 m has no post to split at
+        Roof("Terrazzas", 3);
+        Runs("TerrazzaController.Depths [0,\"2000\"]", "TerrazzaController.Widths [0,\"5000\"]", "TerrazzaController.Widths [1,\"5000\"]",
+            "TerrazzaController.Widths [2,\"3200\"]", "TerrazzaController.ToggleSteelInGutter true", "TerrazzaController.SelectVertical [2,true]");
+        Assert.False(T.shadowing.verticals[2].selected);
+        Assert.True(Off(Vs + "oneFronts[0].Main", Vs + "oneFronts[0].Second.Main"));
     }
 
     [Fact]
@@ -308,6 +318,10 @@ public class GlazingTests : AppTest
         parent.GetChild(0).GetComponent<VolantButton>().Select.onClick.Invoke();
         Program.Settle();
         Assert.True(T.addOns.volant.available && Off(Si + "PlazaVivaItems[1]"));
+
+        // a patio roof opened after the pergola shows its pillar count again
+        Runs("ProjectController.CreateNew", "TerrazzaController.TerrazzasStart Terrazzas", "TerrazzaController.SelectProduct 1");
+        Assert.True(On("TerrazzaInspector.PillarItems[2]"));
     }
 
     [Fact]

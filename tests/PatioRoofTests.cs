@@ -201,6 +201,17 @@ public class PatioRoofTests : AppTest
         Assert.Equal(1000, T.terrazzaPillars.pillarSets[0].pillars[0].sideOffset.vector.z);
         Assert.Equal(1f, Offsets(0)[0]);
         Assert.False(On("PillarInspector.PillarItems[1]"));
+        Program.Quit();
+
+        // an offset on the Pure's last pillar, stored negative, drops its side vertical and the specials
+        Roof(0, "Pure");
+        Tc("SelectVertical [1,true]");
+        Tc("EnablePillarSettings");
+        Run("PillarInspector.Last");
+        Tc("EnablePillarOffset true");
+        Tc("PillarSideOffset \"300\"");
+        Assert.Equal(-300, T.terrazzaPillars.pillarSets[0].pillars[1].sideOffset.vector.z);
+        Assert.False(T.shadowing.verticals[1].selected || T.specials.Any(s => s.selected) || T.specials[2].available);
     }
 
     [Fact]
