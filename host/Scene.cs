@@ -123,6 +123,7 @@ public static class Scene
         ["MyHomeController.GroundTextures"] = "3",
         ["TextureGroup.textures"] = "2",
         ["MyHomeController.BuildingSystems"] = "4",
+        ["MyHomeController.BuildingSystems[1]"] = "BuildingSystem.hasWindows=true BuildingSystem.OuterWalls=2 BuildingSystem.WindowDoors=4 BuildingSystem.Slidedoors=4",
         // app shell: sign-in, menus, quality, inputs
         ["Intro.LoginUI"] = "inactive",
         ["MenuSwitcher.Buttons"] = "3",

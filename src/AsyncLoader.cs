@@ -31,7 +31,10 @@ public class AsyncLoader : MonoBehaviour
         {
             Debug.Log(e.Status.ToString() + "\n" + e.Message);
         }
-        ProjectController.Instance.RemoveTask();
+        finally
+        {
+            ProjectController.Instance.RemoveTask();
+        }
     }
 
 }

@@ -19,7 +19,6 @@ public class BuildingSystem : MonoBehaviour {
 
     public void Set(bool active, float width = 3.0f, float depth = 3.0f, float ext = 3.0f, float leftPosition = 0.0f, bool myHome = false, int type = 1) {
         gameObject.SetActive(active);
-        myHome = true;
         if (active) {
             transform.localPosition = Vector3.forward * leftPosition;
             Building.localPosition = Vector3.right * -depth;

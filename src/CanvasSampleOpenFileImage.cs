@@ -42,6 +42,7 @@ public class CanvasSampleOpenFileImage : MonoBehaviour, IPointerDownHandler
 }
 
 #else
+using UnityEngine;
 public class CanvasSampleOpenFileImage : MonoBehaviour, IPointerDownHandler
 {
     public RawImage output;

@@ -42,6 +42,7 @@ public class CanvasSampleOpenFileText : MonoBehaviour, IPointerDownHandler
 }
 
 #else
+using UnityEngine;
 public class CanvasSampleOpenFileText : MonoBehaviour, IPointerDownHandler
 {
     public Text output;

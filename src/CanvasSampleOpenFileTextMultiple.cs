@@ -53,6 +53,7 @@ public class CanvasSampleOpenFileTextMultiple : MonoBehaviour, IPointerDownHandl
 }
 
 #else
+using UnityEngine;
 public class CanvasSampleOpenFileTextMultiple : MonoBehaviour, IPointerDownHandler
 {
     public Text output;

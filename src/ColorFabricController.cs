@@ -102,6 +102,7 @@ public class ColorFabricController : MonoBehaviour
     {
         if (ColorGroupParent.childCount > 0)
         {
+            menuType = type;
             ColorUI.SetActive(true);
             ProjectController.Instance.RemoveTask();
             return;
@@ -557,9 +558,9 @@ public class ColorFabricController : MonoBehaviour
 
     public Color GetColor(FenveroColor fenveroColor)
     {
-        float r = fenveroColor.r / 256f;
-        float g = fenveroColor.g / 256f;
-        float b = fenveroColor.b / 256f;
+        float r = fenveroColor.r / 255f;
+        float g = fenveroColor.g / 255f;
+        float b = fenveroColor.b / 255f;
         var color = new Color(r, g, b); ;
         return color;
     }

@@ -404,8 +404,8 @@ public class ExportInfo:MonoBehaviour
 
 
 
-    public readonly string[] widthDepth = new string[4] {"Width × depth", "Breite × Tiefe", "", "" };
-    public readonly string[] widthExtend = new string[4] { "Width × projection", "Breite × Ausfall", " × projection", " × uitval" };
+    public readonly string[] widthDepth = new string[4] {"Width × depth", "Breite × Tiefe", "Largeur × profondeur", "Breedte × diepte" };
+    public readonly string[] widthExtend = new string[4] { "Width × projection", "Breite × Ausfall", "Largeur × projection", "Breedte × uitval" };
 
     public readonly string[] quad = new string[4] { "115 (square)", "115 (eckig)", "115 (carré)", "115 (hoekig)" };
     public readonly string[] round = new string[4] { "90 (round)", "90 (rund)", "90 (rond)", "90 (rond)" };

@@ -187,6 +187,7 @@ public class LanguageController : MonoBehaviour
                     else
                     {
                         RemoveEntry(UIEntries[j]);
+                        j--;
                     }
                 }
             }

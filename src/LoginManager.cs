@@ -42,7 +42,7 @@ public class LoginManager : MonoBehaviour
                 {
                     Error = HandleDeserializationError
                 });
-                if (loginResponse.Success)
+                if (loginResponse != null && loginResponse.Success)
                 {
                     IntroScript.SetVersion(1); //dealer
                 }

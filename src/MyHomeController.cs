@@ -128,8 +128,8 @@ public class MyHomeController : MonoBehaviour
                     actualDecos.Add(deco);
                     InstantiateDeco(deco);
                 }
-                wasActive = true;
             }
+            wasActive = true;
         }
     }
 

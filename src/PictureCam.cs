@@ -45,6 +45,9 @@ public class PictureCam : MonoBehaviour
         euler.y = Mathf.Repeat(euler.y + 180, 360) - 180;
         euler.z = Mathf.Repeat(euler.z + 180, 360) - 180;
         targetRot = thisTransform.rotation;
+        targetHorizontal = thisTransform.position.z;
+        targetVertical = thisTransform.position.y;
+        targetDist = thisTransform.position.x;
 
         isRunning = true;
     }

@@ -196,6 +196,7 @@ public class PictureComposer : MonoBehaviour {
 		} else {
 			ShowNewUserImage(((DownloadHandlerTexture)request.downloadHandler).texture);
 		}
+		request.Dispose();
 	}
 
 	public void SelectExample(int index) {

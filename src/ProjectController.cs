@@ -147,7 +147,7 @@ public class ProjectController : MonoBehaviour
         Physics.queriesHitBackfaces = true;
 
         //is tablet?
-        isTablet = Application.platform != RuntimePlatform.WindowsPlayer || Application.platform != RuntimePlatform.OSXEditor;
+        isTablet = Application.platform != RuntimePlatform.WindowsPlayer && Application.platform != RuntimePlatform.OSXEditor;
     }
 
     private void OnApplicationQuit()
@@ -357,6 +357,7 @@ public class ProjectController : MonoBehaviour
             }
 
             string lastName = actualProject.name;
+            string lastFileName = actualProject.fileName;
             if (!string.IsNullOrEmpty(tempName))
             {
                 SaveName();
@@ -389,6 +390,12 @@ public class ProjectController : MonoBehaviour
 
             string projectJson = JsonConvert.SerializeObject(actualProject, Formatting.None);
             File.WriteAllText(Path.Combine(Application.persistentDataPath, fileName + fileExtension), projectJson);
+
+            if (autosave)
+            {
+                actualProject.name = lastName;
+                actualProject.fileName = lastFileName;
+            }
         }
 
         if (restart)
@@ -483,7 +490,7 @@ public class ProjectController : MonoBehaviour
                 //set path of fabric as corresponding fabric
                 if (actualProject.awning.volant.available)
                 {
-                    actualFabricPath = ColorFabricController.Instance.GetFabricGroupPath(actualProject.awning.volant.fabric);
+                    actualVolantPath = ColorFabricController.Instance.GetFabricGroupPath(actualProject.awning.volant.fabric);
                     VolantController.Instance.Set();
                 }
                 else

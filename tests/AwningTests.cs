@@ -53,7 +53,7 @@ public class AwningTests : AppTest
         Assert.Equal(("5500", "3000", "2978", "2400", "7"), (Basic(1), Basic(2), Basic(3), Basic(4), Basic(6)));
         Assert.False(On("AwningInspector.BasicItems[0]"));
         Assert.Equal(5.5f, Show<Transform>("Awnings.ScaleWithParts[0]").localScale.z, 3);
-        Assert.Equal(143 / 256f, Show<Color>("ProjectController.MetalMaterial.color").r, 4);
+        Assert.Equal(143 / 255f, Show<Color>("ProjectController.MetalMaterial.color").r, 4);
         Assert.Equal(21, Show<Transform>("Awnings.LedControllerScript.LedParent").childCount); // 12000 / 600 + 1 lights
         Assert.Equal("86-2044_4", Show<Texture>("ProjectController.PlusFrontMaterials[0].mainTexture").name);
     }
@@ -222,7 +222,7 @@ public class AwningTests : AppTest
         Assert.Equal(new[] { "standardColors", "structureColors", "specialColors" }, Enumerable.Range(0, groups.childCount).Select(i => groups.GetChild(i).name));
         Run("Searcher.ColorList[5].button.ColorFabricButton.Select.onClick.Invoke");
         Assert.Equal("RAL 7039", Aw.color.name);
-        Assert.Equal(108 / 256f, Show<Color>("ProjectController.MetalMaterial.color").r, 4);
+        Assert.Equal(108 / 255f, Show<Color>("ProjectController.MetalMaterial.color").r, 4);
         Assert.False(On("ColorFabricController.ColorUI"));
         Assert.Equal("RAL 7039", Show<string>("AwningInspector.AppearanceItems[1].ContentText.text"));
     }

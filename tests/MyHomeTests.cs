@@ -75,13 +75,18 @@ public class MyHomeTests : AppTest
     [Fact]
     public void MyHomeSwitchesOnWithTheHomeBuiltAroundTheAwningAndOff()
     {
+        const string Building = "MyHomeController.BuildingSystems[1].";
         Product();
         Assert.False(Show<bool>("MyHomeController.MyHomeObjects.activeSelf"));
+        // outside my home the wall has no doors, its two halves as wide as the awning
+        Assert.False(Show<bool>(Building + "Slidedoors[0].gameObject.activeSelf"));
+        Assert.Equal(2.75f, Show<Transform>(Building + "OuterWalls[0]").localScale.z, 3);
         Run("MyHomeController.Switch");
         Assert.True(Show<bool>("MyHomeController.MyHomeObjects.activeSelf"));
+        Assert.True(Show<bool>(Building + "Slidedoors[0].gameObject.activeSelf"));
         Assert.Same(Show<Texture>("MyHomeController.WallTextures[0].textures[0]"), Show<Texture>("MyHomeController.BuildingWallMaterial.mainTexture"));
         Assert.Same(Show<Texture>("MyHomeController.GroundTextures[2].textures[1]"), Show<Texture>("MyHomeController.GroundMaterial.mainTexture"));
-        Assert.Equal(150 / 256f, Show<Color>("MyHomeController.WindowMaterial.color").g, 3);
+        Assert.Equal(150 / 255f, Show<Color>("MyHomeController.WindowMaterial.color").g, 3);
         Assert.Equal(5.5f, Show<Transform>("MyHomeController.BuildingSystems[3].transform").localPosition.z, 3);
         Assert.Equal(-2.75f, Show<Transform>("MyHomeController.BuildingRoot").localPosition.z, 3);
         Assert.False(Show<bool>("MyHomeController.BuildingSystems[2].gameObject.activeSelf"));
@@ -123,10 +128,11 @@ public class MyHomeTests : AppTest
     {
         Product();
         var frame = ProjectController.Instance.actualProject.awning.color.name;
+        Run("ColorFabricController.CreateColorMenu 0"); // the menu built for the frame first
         Run("ColorFabricController.CreateColorMenu 1");
         Run("Searcher.ColorList[5].button.ColorFabricButton.Select.onClick.Invoke");
         Assert.Equal("RAL 7039", Home.window.name);
-        Assert.Equal(108 / 256f, Show<Color>("MyHomeController.WindowMaterial.color").r, 3);
+        Assert.Equal(108 / 255f, Show<Color>("MyHomeController.WindowMaterial.color").r, 3);
         Assert.Equal("RAL 7039", Show<string>("MyHomeInspector.MyHomeItems[2].ContentText.text"));
         Assert.Equal(frame, ProjectController.Instance.actualProject.awning.color.name);
     }
@@ -167,6 +173,9 @@ public class MyHomeTests : AppTest
 
         Turn(960, 1200);
         Assert.Equal(270000, deco.angle);
+        Run("MyHomeController.Switch");
+        Run("MyHomeController.Switch");
+        Assert.Equal(1, Show<Transform>("MyHomeController.DecoObjectsParent").childCount);
 
         Run("MyHomeController.actualDecoHandlers[0].Delete");
         Assert.Null(Home.decos);
@@ -258,6 +267,8 @@ public class MyHomeTests : AppTest
         Assert.Equal(40, Show<Texture>("PictureComposer.MainPhoto.texture").width);
         Near(new Vector3(0, 0, -1), Show<Transform>("PictureComposer.PictureCamScript.transform").position);
         Assert.Equal(45f, Show<float>("PictureComposer.PictureEye.fieldOfView"));
+        Drag("Mouse Y", 2); // moved on from the saved place
+        Near(new Vector3(0, -1, -1), Show<Transform>("PictureComposer.PictureCamScript.transform").position);
 
         Run("PictureComposer.Delete");
         Assert.Empty(Home.comps);

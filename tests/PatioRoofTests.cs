@@ -340,7 +340,7 @@ public class PatioRoofTests : AppTest
         Run("TerrazzaInspector.ColorItem.MainButton.onClick.Invoke");
         Run("Searcher.ColorList[5].button.ColorFabricButton.Select.onClick.Invoke");
         Assert.Equal("RAL 7039", T.color.name);
-        Assert.Equal(108 / 256f, Show<Color>("ProjectController.MetalMaterial.color").r, 4);
+        Assert.Equal(108 / 255f, Show<Color>("ProjectController.MetalMaterial.color").r, 4);
         Assert.Equal("RAL 7039", Show<string>("TerrazzaInspector.ColorItem.ContentText.text"));
 
         foreach (var (type, pick, groups) in new[] { (1, 10, "my_collections glasfaserscreen perluca starscreen soltis"),

@@ -89,6 +89,15 @@ public class ProjectTests : AppTest
         Assert.Null(Show<Project>("ProjectController.actualProject"));
         Assert.Equal("Patio", Show<string>("ProjectController.AllProjects[0].name"));
         Assert.Equal(4000, Show<int>("ProjectController.AllProjects[0].awning.width.z"));
+
+        // reopened, autosaved on the way and saved: the save still goes to its own file
+        Run("ProjectController.SelectProject 0");
+        Run("ProjectController.StartConfiguration");
+        Run("AwningsController.Width 4500");
+        Run("frames 7250");
+        Run("ProjectController.SaveActualProject false");
+        json = JObject.Parse(File.ReadAllText(file));
+        Assert.Equal(("Patio", 4500), ((string)json["name"], (int)json["awning"]["width"]["z"]));
     }
 
     [Fact]
