@@ -53,7 +53,7 @@ public partial class TerrazzaController : MonoBehaviour
                     // constructor takes.
                     key = "width",
                     // cap at slopes roof girder
-                    vector = new Vector3Int(minWidth, 7000, (int)wallMaxHeightSide)
+                    vector = new Vector3Int(minWidth, 7000, wallMaxHeightSide)
                 }
             },
             bldgWalls = new ConditionsVector[] { new ConditionsVector() { key = "depthBackMid", vector = new Vector3Int(0, 0, 0) } },
@@ -533,7 +533,7 @@ public partial class TerrazzaController : MonoBehaviour
                 {
                     key = "widthRight",
                     // cap at slopes roof girder
-                    vector = new Vector3Int(minWidth, maxOverallWidths[0] - minWidth, (int)wallMaxHeightSide)
+                    vector = new Vector3Int(minWidth, maxOverallWidths[0] - minWidth, wallMaxHeightSide)
                 }
             },
             bldgWalls = new ConditionsVector[] {
@@ -550,7 +550,7 @@ public partial class TerrazzaController : MonoBehaviour
                     // depths just above, "depthBackLeft" and "depthBackRight", are all zero in
                     // this variant.
                     key = "depthP",
-                    vector = new Vector3Int(minWidth, 6000, (int)wallMaxHeightSide)
+                    vector = new Vector3Int(minWidth, 6000, wallMaxHeightSide)
                 },
                 new ConditionsVector()
                 {
@@ -1624,7 +1624,7 @@ public partial class TerrazzaController : MonoBehaviour
                 {
                     key = "widthRight",
                     // cap at slopes roof girder
-                    vector = new Vector3Int(minWidth, maxOverallWidths[0] - minWidth, (int)wallMaxHeightSide)
+                    vector = new Vector3Int(minWidth, maxOverallWidths[0] - minWidth, wallMaxHeightSide)
                 }
             },
             bldgWalls = new ConditionsVector[] {
@@ -1640,7 +1640,7 @@ public partial class TerrazzaController : MonoBehaviour
                     // minWidth, with z 1000 on the left and minWidth on the right. The Plus copy
                     // in slot 10 inherits these back-wall settings unchanged.
                     key = "depthP",
-                    vector = new Vector3Int(minWidth, 6000, (int)wallMaxHeightSide)
+                    vector = new Vector3Int(minWidth, 6000, wallMaxHeightSide)
                 },
             },
             height = new ConditionsVector()
@@ -2249,19 +2249,19 @@ public partial class TerrazzaController : MonoBehaviour
                     // three segments.
                     key = "widthLeft",
                     // cap at slopes roof girder
-                    vector = new Vector3Int(minWidth, maxOverallWidths[0] - (int)wallMaxHeightSide, 3000)
+                    vector = new Vector3Int(minWidth, maxOverallWidths[0] - wallMaxHeightSide, 3000)
                 },
                 new ConditionsVector()
                 {
                     key = "widthMid",
                     // cap at slopes roof girder
-                    vector = new Vector3Int(minWidth, maxOverallWidths[0] - (int)wallMaxHeightSide, 3000)
+                    vector = new Vector3Int(minWidth, maxOverallWidths[0] - wallMaxHeightSide, 3000)
                 },
                 new ConditionsVector()
                 {
                     key = "widthRight",
                     // cap at slopes roof girder
-                    vector = new Vector3Int(minWidth, maxOverallWidths[0] - (int)wallMaxHeightSide, (int)wallMaxHeightSide)
+                    vector = new Vector3Int(minWidth, maxOverallWidths[0] - wallMaxHeightSide, wallMaxHeightSide)
                 }
             },
             bldgWalls = new ConditionsVector[] {
@@ -2278,7 +2278,7 @@ public partial class TerrazzaController : MonoBehaviour
                     // right. The middle back wall therefore starts at zero depth, while the outer
                     // two do not.
                     key = "depthP",
-                    vector = new Vector3Int(minWidth, 6000, (int)wallMaxHeightSide)
+                    vector = new Vector3Int(minWidth, 6000, wallMaxHeightSide)
                 },
             },
             height = new ConditionsVector()
