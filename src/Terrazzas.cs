@@ -442,7 +442,7 @@ public class Terrazzas : MonoBehaviour
             // Roof Fixation Bars...
             if (terrazza.cat < 3)
             {
-                roofBarOffsets[a] = Systems[a].distributedRoofBars.GetOffsets(roofCount - 1, (int)(terrazza.widths[a].vector.z / roofCount));
+                roofBarOffsets[a] = Systems[a].distributedRoofBars.GetOffsets(roofCount - 1, terrazza.widths[a].vector.z / roofCount);
                 roofBarOffsets[a][1] -= terrazza.widths[a].vector.z;
             }
 
@@ -545,7 +545,7 @@ public class Terrazzas : MonoBehaviour
 
                             terrazza.shadowing.tops[a].inOut.vector.y = currentExtend;
                             terrazza.shadowing.tops[a].inOut.vector.z = Mathf.Min(terrazza.shadowing.tops[a].inOut.vector.z, terrazza.shadowing.tops[a].inOut.vector.y);
-                            float frontHeight = Mathf.Lerp(175, terrazza.shadowing.tops[a].inOut.vector.y, (float)terrazza.shadowing.tops[a].inOut.vector.z / (float)terrazza.shadowing.tops[a].inOut.vector.y);
+                            float frontHeight = Mathf.Lerp(175, terrazza.shadowing.tops[a].inOut.vector.y, (float)terrazza.shadowing.tops[a].inOut.vector.z / terrazza.shadowing.tops[a].inOut.vector.y);
 
                             Systems[a].Toppers[b].Set(terrazza.widths[a].vector.z, extend, currentExtend, frontHeight, roofBarOffsets[a][0]);
 
@@ -665,7 +665,7 @@ public class Terrazzas : MonoBehaviour
             {
                 terrazza.addOns.heating.backHeight.vector.y = terrazza.height.vector.z - 100;
                 terrazza.addOns.heating.backHeight.vector.z = Mathf.Min(terrazza.addOns.heating.backHeight.vector.y, terrazza.addOns.heating.backHeight.vector.z);
-                Systems[a].heatingBack.localPosition = new Vector3(Systems[a].heatingBack.localPosition.x, (float)terrazza.addOns.heating.backHeight.vector.z * 0.001f, Systems[a].heatingBack.localPosition.z);
+                Systems[a].heatingBack.localPosition = new Vector3(Systems[a].heatingBack.localPosition.x, terrazza.addOns.heating.backHeight.vector.z * 0.001f, Systems[a].heatingBack.localPosition.z);
             }
         }
 
