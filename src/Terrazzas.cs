@@ -429,7 +429,7 @@ public class Terrazzas : MonoBehaviour
                         float frontVal = terrazza.heightFront.vector.z + frontPlus[a];
                         if (terrazza.cat == 2)
                         {
-                            frontVal = terrazza.height.vector.z - 95;
+                            frontVal = terrazza.height.vector.z + pureFrontOffset;
                         }
                         Systems[a].parts[c].Set(frontVal);
                         break;
