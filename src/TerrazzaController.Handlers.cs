@@ -116,8 +116,7 @@ public partial class TerrazzaController : MonoBehaviour
 
         terrazzaModel.transform.localScale = Vector3.one;
         terrazzaModel.transform.position = Vector3.zero;
-        Terrazzas script = terrazzaModel.GetComponent<Terrazzas>();
-        actualTerrazzas = script;
+        actualTerrazzas = terrazzaModel.GetComponent<Terrazzas>();
     }
 
     public void ClearTerrazzas()
