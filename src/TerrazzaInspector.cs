@@ -655,7 +655,7 @@ public class TerrazzaInspector : MonoBehaviour
             Contents[8].gameObject.SetActive(true);
             availables[8] = true;
 
-            List<InspectorItem> inspectorItems2 = new List<InspectorItem>();
+            List<InspectorItem> wallInspectors = new List<InspectorItem>();
 
             for (int i = 0; i < WallItems.Length; i++)
             {
@@ -665,14 +665,14 @@ public class TerrazzaInspector : MonoBehaviour
             for (int i = 0; i < terrazza.walls.Length; i++)
             {
                 WallItems[i].gameObject.SetActive(true);
-                inspectorItems2.Add(WallItems[i]);
+                wallInspectors.Add(WallItems[i]);
 
                 bool clamped = IsClamped(ProjectController.Instance.wallsClamped,i);
 
                 WallItems[i].SetInt(TerrazzaControllerScript, "WallHeights", new object[] { i }, false, clamped, terrazza.walls[i].key, mm, terrazza.walls[i].vector.z.ToString());
             }
 
-            SetNextSelectors(inspectorItems2);
+            SetNextSelectors(wallInspectors);
         }
         else
         {
