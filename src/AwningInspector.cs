@@ -24,25 +24,25 @@ public class AwningInspector : MonoBehaviour {
                     }
                     break;
                 case (int) AwningBasics.Types.Width:
-                    BasicItems[i].SetInt((UnityAction<string>)AwningsControllerScript.Width, false, isClamped, "width", mm, awning.width.z.ToString());
+                    BasicItems[i].SetInt(AwningsControllerScript.Width, false, isClamped, "width", mm, awning.width.z.ToString());
                     BasicItems[i].SelectNext(BasicItems[i + 1]);
                     break;
                 case (int) AwningBasics.Types.Projection:
-                    BasicItems[i].SetInt((UnityAction<string>)AwningsControllerScript.Extend, false, isClamped, "projection", mm, awning.ext.z.ToString());
+                    BasicItems[i].SetInt(AwningsControllerScript.Extend, false, isClamped, "projection", mm, awning.ext.z.ToString());
                     BasicItems[i].SelectNext(BasicItems[i + 2], BasicItems[i - 1]);
                     break;
                 case (int) AwningBasics.Types.Depth:
                     BasicItems[i].SetInt((UnityAction<string>)null, true, isClamped, "depth", mm, Mathf.RoundToInt(awning.depth * 1000).ToString());
                     break;
                 case (int)AwningBasics.Types.HeightUKW:
-                    BasicItems[i].SetInt((UnityAction<string>)AwningsControllerScript.Height, false, isClamped, "heightUKK", mm, awning.height.z.ToString());
+                    BasicItems[i].SetInt(AwningsControllerScript.Height, false, isClamped, "heightUKK", mm, awning.height.z.ToString());
                     BasicItems[i].SelectNext(BasicItems[i + 2], BasicItems[i - 2]);
                     break;
                 case (int) AwningBasics.Types.HeightUKA:
                     BasicItems[i].SetInt((UnityAction<string>)null, true, isClamped, "heightUKA", mm, Mathf.RoundToInt(awning.heightFront * 1000).ToString());
                     break;
                 case (int) AwningBasics.Types.RoofPitch:
-                    BasicItems[i].SetInt((UnityAction<string>)AwningsControllerScript.Angle, false, isClamped, "roofPitch", degree, awning.angle.z.ToString());
+                    BasicItems[i].SetInt(AwningsControllerScript.Angle, false, isClamped, "roofPitch", degree, awning.angle.z.ToString());
                     BasicItems[i].SelectNext(BasicItems[1], BasicItems[i - 2]);
                     break;
             }
@@ -51,7 +51,7 @@ public class AwningInspector : MonoBehaviour {
         for (int i = 0; i < AppearanceItems.Length; i++) {
             switch (i) {
                 case (int)AwningAppearances.Types.ShowIn:
-                    AppearanceItems[i].SetSlider((UnityAction<float>)AwningsControllerScript.InOut, awning.ext.z, awning.inOut, "previewState");
+                    AppearanceItems[i].SetSlider(AwningsControllerScript.InOut, awning.ext.z, awning.inOut, "previewState");
                     break;
                 case (int) AwningAppearances.Types.Color:
                     AppearanceItems[i].SetColorButton(0, awning.color, "color");

@@ -230,7 +230,7 @@ public class Awnings : MonoBehaviour
 
         if (CenterParts != null && CenterParts.Length > 0)
         {
-            int numberOfConsoles = Mathf.FloorToInt((float)(awning.width.z / awning.consoleMinDist));
+            int numberOfConsoles = Mathf.FloorToInt(awning.width.z / awning.consoleMinDist);
 
             float spacing = ((float)awning.width.z / (numberOfConsoles + 1)) * 0.001f;
 
@@ -399,7 +399,7 @@ public class Awnings : MonoBehaviour
 
     public void SetTiling()
     {
-        Vector2 finalUVs = scaledUVs / ((float)ProjectController.Instance.actualProject.awning.tiling) * 100f;
+        Vector2 finalUVs = scaledUVs / ProjectController.Instance.actualProject.awning.tiling * 100f;
 
         for (int i = 0; i < FrontFabrics.Length; i++)
         {

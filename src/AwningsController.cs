@@ -359,7 +359,7 @@ public class AwningsController : MonoBehaviour
             awningList.Add(Awnings[i]);
         }
 
-        float newHeight = ((VerticalLayoutGroup)GroupParent.GetComponent<VerticalLayoutGroup>()).spacing * 2;
+        float newHeight = GroupParent.GetComponent<VerticalLayoutGroup>().spacing * 2;
         newHeight += BuildUI(0, groupKeys[0], AwningGroupIcon, AwningIcons, awningList.ToArray());
         GroupParent.sizeDelta = new Vector2(GroupParent.sizeDelta.x, newHeight);
 
@@ -649,7 +649,7 @@ public class AwningsController : MonoBehaviour
             terrazzaList.Add(TerrazzaControllerScript.Terrazzas[i]);
         }
 
-        float newHeight = ((VerticalLayoutGroup)GroupParent.GetComponent<VerticalLayoutGroup>()).spacing * 2;
+        float newHeight = GroupParent.GetComponent<VerticalLayoutGroup>().spacing * 2;
         newHeight += BuildUI(0, groupKeys[1], PergolaGroupIcon, PergolaIcons, null, terrazzaList.ToArray());
         GroupParent.sizeDelta = new Vector2(GroupParent.sizeDelta.x, newHeight);
 

@@ -20,7 +20,7 @@ public class LedController : MonoBehaviour
         else
         {
             offset = awning.led.offset * 0.001f;
-            amount = Mathf.RoundToInt((float)(awning.width.y / awning.led.distance));
+            amount = Mathf.RoundToInt(awning.width.y / awning.led.distance);
             amount++;
         }
 

@@ -94,7 +94,7 @@ public class SystemRoof : MonoBehaviour
                 {
                     Vents[i].gameObject.SetActive(selectedVents[i].selected);
 
-                    float operationalOffsetZ = (float)ventWidthOffset * 0.001f;
+                    float operationalOffsetZ = ventWidthOffset * 0.001f;
 
                     Vents[i].localPosition = new Vector3(Vents[i].localPosition.x, Vents[i].localPosition.y, glassSegWidth * i + operationalOffsetZ);
                     VentLasts[i].localPosition = new Vector3(VentLasts[i].localPosition.x, VentLasts[i].localPosition.y, glassSegWidth - (operationalOffsetZ * 2f));
