@@ -157,7 +157,7 @@ public class Awnings : MonoBehaviour
 
         if (awning.volant.plus)
         {
-            if (awning.volant.type == 5)
+            if (awning.volant.type == (int) AwningVolant.Types.Sheet)
             {
                 SwitchVariants(1);
                 VolantController.Instance.ShowPlus(0, true, awning.volant.ext > 0);
@@ -338,8 +338,8 @@ public class Awnings : MonoBehaviour
 
         if (awning.heightFront < 0.01f) 
         {
-            ProjectController.Instance.basicsClamped.Add(4);
-            ProjectController.Instance.basicsClamped.Add(6);
+            ProjectController.Instance.basicsClamped.Add((int) AwningBasics.Types.HeightUKW);
+            ProjectController.Instance.basicsClamped.Add((int) AwningBasics.Types.RoofPitch);
         }
 
         QualityManager.Instance.RefreshReflection();

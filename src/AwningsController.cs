@@ -796,7 +796,7 @@ public class AwningsController : MonoBehaviour
         {
             ProjectController.Instance.AddUndo();
 
-            ProjectController.Instance.actualProject.awning.width = SetDefaultInVector(ProjectController.Instance.actualProject.awning.width, value, 1, false, ProjectController.Instance.basicsClamped);
+            ProjectController.Instance.actualProject.awning.width = SetDefaultInVector(ProjectController.Instance.actualProject.awning.width, value, (int) AwningBasics.Types.Width, false, ProjectController.Instance.basicsClamped);
 
             if (ProjectController.Instance.actualProject.awning.index == 0) //Opal
             {
@@ -844,7 +844,7 @@ public class AwningsController : MonoBehaviour
                 }
                 if (ProjectController.Instance.actualProject.awning.ext.z > maxExt)
                 {
-                    ProjectController.Instance.basicsClamped.Add(2);
+                    ProjectController.Instance.basicsClamped.Add((int) AwningBasics.Types.Projection);
                     ProjectController.Instance.actualProject.awning.ext.z = maxExt;
                 }
             }
@@ -854,7 +854,7 @@ public class AwningsController : MonoBehaviour
                 if (minExt < ProjectController.Instance.actualProject.awning.ext.z)
                 {
                     ProjectController.Instance.actualProject.awning.ext = SetDefaultInVector(ProjectController.Instance.actualProject.awning.ext, minExt);
-                    ProjectController.Instance.basicsClamped.Add(2);
+                    ProjectController.Instance.basicsClamped.Add((int) AwningBasics.Types.Projection);
                 }
 
                 if (ProjectController.Instance.actualProject.awning.index == 1) //Kubata
@@ -872,7 +872,7 @@ public class AwningsController : MonoBehaviour
 
                     if (ProjectController.Instance.actualProject.awning.ext.z > maxExt)
                     {
-                        ProjectController.Instance.basicsClamped.Add(2);
+                        ProjectController.Instance.basicsClamped.Add((int) AwningBasics.Types.Projection);
                         ProjectController.Instance.actualProject.awning.ext.z = maxExt;
                     }
                 }
@@ -900,7 +900,7 @@ public class AwningsController : MonoBehaviour
         {
             ProjectController.Instance.AddUndo();
 
-            ProjectController.Instance.actualProject.awning.ext = SetDefaultInVector(ProjectController.Instance.actualProject.awning.ext, value, 2, true, ProjectController.Instance.basicsClamped);
+            ProjectController.Instance.actualProject.awning.ext = SetDefaultInVector(ProjectController.Instance.actualProject.awning.ext, value, (int) AwningBasics.Types.Projection, true, ProjectController.Instance.basicsClamped);
 
             if (ProjectController.Instance.actualProject.awning.index == 0) //Opal
             {
@@ -974,12 +974,12 @@ public class AwningsController : MonoBehaviour
 
                 if (ProjectController.Instance.actualProject.awning.width.z < minValue)
                 {
-                    ProjectController.Instance.basicsClamped.Add(1);
+                    ProjectController.Instance.basicsClamped.Add((int) AwningBasics.Types.Width);
                     ProjectController.Instance.actualProject.awning.width.z = minValue;
                 }
                 else if (ProjectController.Instance.actualProject.awning.width.z > maxValue)
                 {
-                    ProjectController.Instance.basicsClamped.Add(1);
+                    ProjectController.Instance.basicsClamped.Add((int) AwningBasics.Types.Width);
                     ProjectController.Instance.actualProject.awning.width.z = maxValue;
                 }
             }
@@ -989,7 +989,7 @@ public class AwningsController : MonoBehaviour
                 if (minWidth > ProjectController.Instance.actualProject.awning.width.z)
                 {
                     ProjectController.Instance.actualProject.awning.width = SetDefaultInVector(ProjectController.Instance.actualProject.awning.width, minWidth);
-                    ProjectController.Instance.basicsClamped.Add(1);
+                    ProjectController.Instance.basicsClamped.Add((int) AwningBasics.Types.Width);
                 }
                 if (ProjectController.Instance.actualProject.awning.index == 1) //Kubata
                 {
@@ -1006,7 +1006,7 @@ public class AwningsController : MonoBehaviour
 
                     if (ProjectController.Instance.actualProject.awning.width.z > maxWidth)
                     {
-                        ProjectController.Instance.basicsClamped.Add(1);
+                        ProjectController.Instance.basicsClamped.Add((int) AwningBasics.Types.Width);
                         ProjectController.Instance.actualProject.awning.width.z = maxWidth;
                     }
                 }
@@ -1023,7 +1023,7 @@ public class AwningsController : MonoBehaviour
         {
             ProjectController.Instance.AddUndo();
 
-            ProjectController.Instance.actualProject.awning.height = SetDefaultInVector(ProjectController.Instance.actualProject.awning.height, value, 4, false, ProjectController.Instance.basicsClamped);
+            ProjectController.Instance.actualProject.awning.height = SetDefaultInVector(ProjectController.Instance.actualProject.awning.height, value, (int) AwningBasics.Types.HeightUKW, false, ProjectController.Instance.basicsClamped);
             ProjectController.Instance.RefreshAwning(true);
         }
     }
@@ -1034,7 +1034,7 @@ public class AwningsController : MonoBehaviour
         {
             ProjectController.Instance.AddUndo();
 
-            ProjectController.Instance.actualProject.awning.angle = SetDefaultInVector(ProjectController.Instance.actualProject.awning.angle, value, 6, false, ProjectController.Instance.basicsClamped);
+            ProjectController.Instance.actualProject.awning.angle = SetDefaultInVector(ProjectController.Instance.actualProject.awning.angle, value, (int) AwningBasics.Types.RoofPitch, false, ProjectController.Instance.basicsClamped);
             ProjectController.Instance.RefreshAwning(true);
         }
     }
