@@ -139,12 +139,12 @@ public class AwningInspector : MonoBehaviour {
                 case (int) AwningAppearances.Types.HeatingsBack:
                     if (awning.heating != null) {
                         if (awning.heating.type > 0) {
-                            bool isClamped2 = ProjectController.Instance.heatingsBackClamped.Contains(i - (int) AwningAppearances.Types.HeatingsBack);
-                            if (isClamped2) {
+                            bool isCountClamped = ProjectController.Instance.heatingsBackClamped.Contains(i - (int) AwningAppearances.Types.HeatingsBack);
+                            if (isCountClamped) {
                                 ProjectController.Instance.heatingsBackClamped.Remove(i - (int) AwningAppearances.Types.HeatingsBack);
                             }
                             AppearanceItems[i].gameObject.SetActive(true);
-                            AppearanceItems[i].SetInt(AwningsControllerScript.HeatingCount, false, isClamped2, awning.heating.backCounts[0].key, null, awning.heating.backCounts[0].vector.z.ToString());
+                            AppearanceItems[i].SetInt(AwningsControllerScript.HeatingCount, false, isCountClamped, awning.heating.backCounts[0].key, null, awning.heating.backCounts[0].vector.z.ToString());
                         } else {
                             AppearanceItems[i].gameObject.SetActive(false);
                         }

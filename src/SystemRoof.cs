@@ -56,16 +56,16 @@ public class SystemRoof : MonoBehaviour
         if ((overallExtend > minExtend) && (localExtend > minExtend))
         {
             MidBar.gameObject.SetActive(true);
-            float barZ = 0f;
+            float barX = 0f;
             if (singleFront)
             {
-                barZ = (localExtend - (overallExtend * 0.5f)) * 0.001f;
+                barX = (localExtend - (overallExtend * 0.5f)) * 0.001f;
             }
             else
             {
-                barZ = (overallExtend * 0.5f) * 0.001f;
+                barX = (overallExtend * 0.5f) * 0.001f;
             }
-            MidBar.localPosition = new Vector3(barZ, MidBar.localPosition.y, MidBar.localPosition.z);
+            MidBar.localPosition = new Vector3(barX, MidBar.localPosition.y, MidBar.localPosition.z);
         }
         else
         {
