@@ -737,8 +737,7 @@ public class AwningsController : MonoBehaviour
         awningsModel.transform.localScale = Vector3.one;
         awningsModel.transform.position = Vector3.zero;
 
-        AwningVariables awningVariables = awningsModel.GetComponent<AwningVariables>();
-        actualAwnings.AwningVariablesScript = awningVariables;
+        actualAwnings.AwningVariablesScript = awningsModel.GetComponent<AwningVariables>();
     }
 
     public void ClearAwnings()

@@ -145,8 +145,7 @@ public class SystemRoof : MonoBehaviour
             toggle.onValueChanged.RemoveAllListeners();
             toggle.onValueChanged.AddListener(ToggleListener(behaviour, "ToggleRoofVents", system, i));
 
-            ToggleGraphic toggleGraphic = VentToggles[i].GetComponent<ToggleGraphic>();
-            ventToggleGraphics[i] = toggleGraphic;
+            ventToggleGraphics[i] = VentToggles[i].GetComponent<ToggleGraphic>();
         }
     }
 

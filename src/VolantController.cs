@@ -72,8 +72,7 @@ public class VolantController : MonoBehaviour
 			VolantParent.GetChild(i).GetComponent<VolantButton>().Remove();
 		}
 
-		int arrayCount = VolantSprites.Length;
-		volantButtons = new GameObject[arrayCount];
+		volantButtons = new GameObject[VolantSprites.Length];
 
 		//Instantiate
 		for (int i = 0; i < volantButtons.Length; i++)
