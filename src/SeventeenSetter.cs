@@ -141,13 +141,13 @@ public class SeventeenSetter : MonoBehaviour
                 Rails[i].SetActive(false);
             }
         }
-        Outer.localPosition = new Vector3((float)(useCount) * -railOffset, Outer.localPosition.y, Outer.localPosition.z);
+        Outer.localPosition = new Vector3(useCount * -railOffset, Outer.localPosition.y, Outer.localPosition.z);
 
-        float hb = (float)useCount * railOffset + 0.01f;
+        float hb = useCount * railOffset + 0.01f;
         float bOff = frontOffset;
         if (pos == 1)
         {
-            thisTransform.localPosition += Vector3.right * ((float)useCount * railOffset + outerRailOffset);
+            thisTransform.localPosition += Vector3.right * (useCount * railOffset + outerRailOffset);
             leftHeightBar.gameObject.SetActive(false);
             rightHeightBar.gameObject.SetActive(false);
         }

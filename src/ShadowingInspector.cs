@@ -45,7 +45,7 @@ public class ShadowingInspector : MonoBehaviour {
             }
 
             //For the verti height preview sliders
-            float verticalSliderOffset = (float)ShadowingController.Instance.verticalSliderOffset;
+            float verticalSliderOffset = ShadowingController.Instance.verticalSliderOffset;
             
             for(int i = 0; i < VerticalItems.Length; i++) {
                 bool lockTimeout = false;
@@ -83,7 +83,7 @@ public class ShadowingInspector : MonoBehaviour {
                     case 3:
                         if(shadowing.verticals[2].selected) {
                             VerticalItems[i].gameObject.SetActive(true);
-                            VerticalItems[i].SetSlider(ShadowingController.Instance, "VerticalsInOut", terrazza.heightFront.vector.z - terrazza.walls[1].vector.z - verticalSliderOffset, (float)shadowing.verticals[2].inOut, 2, "vertitexHeightPreview");
+                            VerticalItems[i].SetSlider(ShadowingController.Instance, "VerticalsInOut", terrazza.heightFront.vector.z - terrazza.walls[1].vector.z - verticalSliderOffset, shadowing.verticals[2].inOut, 2, "vertitexHeightPreview");
                         }
                         break;
                     case 4://X1
@@ -101,7 +101,7 @@ public class ShadowingInspector : MonoBehaviour {
                         if(shadowing.verticals.Length >= 4) {
                             if(shadowing.verticals[3].selected) {
                                 VerticalItems[i].gameObject.SetActive(true);
-                                VerticalItems[i].SetSlider(ShadowingController.Instance, "VerticalsInOut", terrazza.heightFront.vector.z - terrazza.walls[1].vector.z - verticalSliderOffset, (float)shadowing.verticals[3].inOut, 3, "vertitexHeightPreview");
+                                VerticalItems[i].SetSlider(ShadowingController.Instance, "VerticalsInOut", terrazza.heightFront.vector.z - terrazza.walls[1].vector.z - verticalSliderOffset, shadowing.verticals[3].inOut, 3, "vertitexHeightPreview");
                             }
                         }
                         break;
@@ -117,7 +117,7 @@ public class ShadowingInspector : MonoBehaviour {
                     case 7:
                         if(shadowing.verticals[0].selected) {
                             VerticalItems[i].gameObject.SetActive(true);
-                            VerticalItems[i].SetSlider(ShadowingController.Instance, "VerticalsInOut", terrazza.heightFront.vector.z - terrazza.walls[0].vector.z - verticalSliderOffset, (float)shadowing.verticals[0].inOut, 0, "vertitexHeightLeftPreview");
+                            VerticalItems[i].SetSlider(ShadowingController.Instance, "VerticalsInOut", terrazza.heightFront.vector.z - terrazza.walls[0].vector.z - verticalSliderOffset, shadowing.verticals[0].inOut, 0, "vertitexHeightLeftPreview");
                         }
                         break;
                     case 8://Starb
@@ -145,7 +145,7 @@ public class ShadowingInspector : MonoBehaviour {
                     case 9:
                         if(shadowing.verticals[1].selected) {
                             VerticalItems[i].gameObject.SetActive(true);
-                            VerticalItems[i].SetSlider(ShadowingController.Instance, "VerticalsInOut", terrazza.heightFront.vector.z - terrazza.walls[2].vector.z - verticalSliderOffset, (float)shadowing.verticals[1].inOut, 1, "vertitexHeightPreviewRightSide");
+                            VerticalItems[i].SetSlider(ShadowingController.Instance, "VerticalsInOut", terrazza.heightFront.vector.z - terrazza.walls[2].vector.z - verticalSliderOffset, shadowing.verticals[1].inOut, 1, "vertitexHeightPreviewRightSide");
                         }
                         break;
                     case 10:
@@ -263,7 +263,7 @@ public class ShadowingInspector : MonoBehaviour {
                     }
                     else if(i == (j * 4) + 3 && terrazza.shadowing.subs[j].selected) {
                         SubItems[i].gameObject.SetActive(true);
-                        SubItems[i].SetSlider(ShadowingController.Instance, "SubsInOut", (float)terrazza.shadowing.subs[j].inOut.vector.y, (float)terrazza.shadowing.subs[j].inOut.vector.z, j, "vertitexHeightPreview");
+                        SubItems[i].SetSlider(ShadowingController.Instance, "SubsInOut", terrazza.shadowing.subs[j].inOut.vector.y, terrazza.shadowing.subs[j].inOut.vector.z, j, "vertitexHeightPreview");
                     }
                 }
             }
@@ -306,7 +306,7 @@ public class ShadowingInspector : MonoBehaviour {
                     }
                     else if(i == (j * 3) + 2 && terrazza.shadowing.tops[j].selected) {
                         TopItems[i].gameObject.SetActive(true);
-                        TopItems[i].SetSlider(ShadowingController.Instance, "TopsInOut", (float)terrazza.shadowing.tops[j].inOut.vector.y, (float)terrazza.shadowing.tops[j].inOut.vector.z, j, "vertitexHeightPreview");
+                        TopItems[i].SetSlider(ShadowingController.Instance, "TopsInOut", terrazza.shadowing.tops[j].inOut.vector.y, terrazza.shadowing.tops[j].inOut.vector.z, j, "vertitexHeightPreview");
                     }
                 }
             }
@@ -376,7 +376,7 @@ public class ShadowingInspector : MonoBehaviour {
                             break;
                         case 6:
                             RoofItems[i].gameObject.SetActive(true);
-                            RoofItems[i].SetSlider(ShadowingController.Instance, "RoofsInOut", (float)shadowing.roof.inOuts[0].vector.y, shadowing.roof.inOuts[0].vector.z, 0, "vertitexBetweenPillarsHeightPreview");
+                            RoofItems[i].SetSlider(ShadowingController.Instance, "RoofsInOut", shadowing.roof.inOuts[0].vector.y, shadowing.roof.inOuts[0].vector.z, 0, "vertitexBetweenPillarsHeightPreview");
                             break;
                         case 7:
                             if(shadowing.roof.segments.vector.z > 1) {
@@ -397,7 +397,7 @@ public class ShadowingInspector : MonoBehaviour {
                         case 9:
                             if(shadowing.roof.segments.vector.z > 1) {
                                 RoofItems[i].gameObject.SetActive(true);
-                                RoofItems[i].SetSlider(ShadowingController.Instance, "RoofsInOut", (float)shadowing.roof.inOuts[1].vector.y, shadowing.roof.inOuts[1].vector.z, 1, "vertitexBetweenPillarsHeightPreview");
+                                RoofItems[i].SetSlider(ShadowingController.Instance, "RoofsInOut", shadowing.roof.inOuts[1].vector.y, shadowing.roof.inOuts[1].vector.z, 1, "vertitexBetweenPillarsHeightPreview");
                             }
                             else {
                                 RoofItems[i].gameObject.SetActive(false);
