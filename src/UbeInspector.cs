@@ -43,7 +43,7 @@ public class UbeInspector : MonoBehaviour
             TopMenuEntry.SetActive(true);
 
 
-            int i2 = 1;
+            int fieldCount = 1;
             //0 = left
             available[0] = true;
             //LEFT ITEMS
@@ -141,15 +141,15 @@ public class UbeInspector : MonoBehaviour
 
                 FrontZeroItems[i].gameObject.SetActive(false);
             }
-            i2 = 1;
+            fieldCount = 1;
             if (terrazza.ube.frontPos[0] == 1)
             {
-                i2 = TerrazzaController.Instance.actualTerrazzas.pillarOffsets[0].Length - 1;
+                fieldCount = TerrazzaController.Instance.actualTerrazzas.pillarOffsets[0].Length - 1;
 
                 {
                     //4n+1-4n+3
-                    if (i2 < 8) { i2 = i2; }
-                    else { i2 = 8; }
+                    if (fieldCount < 8) { fieldCount = fieldCount; }
+                    else { fieldCount = 8; }
                 }
             }
             for (int i = 0; i < FrontZeroItems.Length; i++)
@@ -170,7 +170,7 @@ public class UbeInspector : MonoBehaviour
                     case 25:
                     case 29:
                         //set type
-                        if (i <= (i2) * 4 - 3)
+                        if (i <= (fieldCount) * 4 - 3)
                         {
                             FrontZeroItems[i].gameObject.SetActive(true);
                             int frontIndex = ((i + 3) / 4) - 1;
@@ -191,7 +191,7 @@ public class UbeInspector : MonoBehaviour
                     case 26:
                     case 30:
                         //set W7 pocet
-                        if (i <= (i2) * 4 - 2)
+                        if (i <= (fieldCount) * 4 - 2)
                         {
 
                             int index = ((i + 2) / 4) - 1;
@@ -216,7 +216,7 @@ public class UbeInspector : MonoBehaviour
                     case 27:
                     case 31:
                         //set stulp use toggle
-                        if (i <= (i2) * 4 - 1)
+                        if (i <= (fieldCount) * 4 - 1)
                         {
 
                             int index = ((i + 1) / 4) - 1;
@@ -236,7 +236,7 @@ public class UbeInspector : MonoBehaviour
                     case 28:
                     case 32:
                         //ubrat
-                        if (i <= (i2) * 4)
+                        if (i <= (fieldCount) * 4)
                         {
 
                             int index = (i / 4) - 1;
@@ -280,15 +280,15 @@ public class UbeInspector : MonoBehaviour
 
                     FrontOneItems[i].gameObject.SetActive(false);
                 }
-                i2 = 1;
+                fieldCount = 1;
                 if (terrazza.ube.frontPos[1] == 1)
                 {
-                    i2 = TerrazzaController.Instance.actualTerrazzas.pillarOffsets[1].Length - 1;
+                    fieldCount = TerrazzaController.Instance.actualTerrazzas.pillarOffsets[1].Length - 1;
 
                     {
                         //4n+1-4n+3
-                        if (i2 < 8) { i2 = i2; }
-                        else { i2 = 8; }
+                        if (fieldCount < 8) { fieldCount = fieldCount; }
+                        else { fieldCount = 8; }
                     }
                 }
                 for (int i = 0; i < FrontOneItems.Length; i++)
@@ -309,7 +309,7 @@ public class UbeInspector : MonoBehaviour
                         case 25:
                         case 29:
                             //set type
-                            if (i <= (i2) * 4 - 3)
+                            if (i <= (fieldCount) * 4 - 3)
                             {
                                 FrontOneItems[i].gameObject.SetActive(true);
                                 int frontIndex = ((i + 3) / 4) - 1;
@@ -330,7 +330,7 @@ public class UbeInspector : MonoBehaviour
                         case 26:
                         case 30:
                             //set W7 pocet
-                            if (i <= (i2) * 4 - 2)
+                            if (i <= (fieldCount) * 4 - 2)
                             {
 
                                 int index = ((i + 2) / 4) - 1;
@@ -355,7 +355,7 @@ public class UbeInspector : MonoBehaviour
                         case 27:
                         case 31:
                             //set stulp use toggle
-                            if (i <= (i2) * 4 - 1)
+                            if (i <= (fieldCount) * 4 - 1)
                             {
 
                                 int index = ((i + 1) / 4) - 1;
@@ -375,7 +375,7 @@ public class UbeInspector : MonoBehaviour
                         case 28:
                         case 32:
                             //ubrat
-                            if (i <= (i2) * 4)
+                            if (i <= (fieldCount) * 4)
                             {
 
                                 int index = (i / 4) - 1;
