@@ -295,14 +295,14 @@ public class ShadowingInspector : MonoBehaviour {
                         TopItems[i].SetToggle(ShadowingController.Instance, "SelectTopper", j, terrazza.shadowing.tops[j].selected, terrazza.shadowing.tops[j].key);
                     }
                     else if(i == (j * 3) + 1 && terrazza.shadowing.tops[j].selected) {
-                        bool toggle = false;
+                        bool clamped = false;
                         if(ProjectController.Instance.topExtendClamped.Contains(j)) {
-                            toggle = true;
+                            clamped = true;
                             ProjectController.Instance.topExtendClamped.Remove(j);
                         }
 
                         TopItems[i].gameObject.SetActive(true);
-                        TopItems[i].SetInt(ShadowingController.Instance, "TopsExtend", new object[] { j }, false, toggle, "pvOverhang", null, terrazza.shadowing.tops[j].extend.vector.z.ToString());
+                        TopItems[i].SetInt(ShadowingController.Instance, "TopsExtend", new object[] { j }, false, clamped, "pvOverhang", null, terrazza.shadowing.tops[j].extend.vector.z.ToString());
                     }
                     else if(i == (j * 3) + 2 && terrazza.shadowing.tops[j].selected) {
                         TopItems[i].gameObject.SetActive(true);
@@ -405,14 +405,14 @@ public class ShadowingInspector : MonoBehaviour {
                             break;
                         case 10:
                             if(terrazza.cat == 3) {
-                                bool toggle = false;
+                                bool clamped = false;
                                 if(ProjectController.Instance.roofExtendClamped.Contains(0)) {
-                                    toggle = true;
+                                    clamped = true;
                                     ProjectController.Instance.roofExtendClamped.Remove(0);
                                 }
 
                                 RoofItems[i].gameObject.SetActive(true);
-                                RoofItems[i].SetInt(TerrazzaController.Instance.RoofExtend, false, toggle, shadowing.roof.extend.key, mm, shadowing.roof.extend.vector.z.ToString());
+                                RoofItems[i].SetInt(TerrazzaController.Instance.RoofExtend, false, clamped, shadowing.roof.extend.key, mm, shadowing.roof.extend.vector.z.ToString());
                             }
                             else {
                                 RoofItems[i].gameObject.SetActive(false);
