@@ -136,8 +136,8 @@ public class Shadower : MonoBehaviour
     int ClosestRoofBar(int offset, int target)
     {
         int testDist = 0;
-        int bestIteration = offset;
-        int bestDist = Mathf.Abs(bestIteration - target);
+        int closestBar = offset;
+        int bestDist = Mathf.Abs(closestBar - target);
         for (int i = 1; i < 20; i++)
         {
             testDist += offset;
@@ -145,10 +145,10 @@ public class Shadower : MonoBehaviour
             if (newDist < bestDist)
             {
                 bestDist = newDist;
-                bestIteration = testDist;
+                closestBar = testDist;
             }
         }
 
-        return bestIteration;
+        return closestBar;
     }
 }
