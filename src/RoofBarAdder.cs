@@ -29,18 +29,18 @@ public class RoofBarAdder : MonoBehaviour
 
     private GameObject[] AddGameObjects(GameObject[] originals, GameObject[] additionals)
     {
-        GameObject[] newOriginaleObjects = new GameObject[originals.Length + additionals.Length];
-        originals.CopyTo(newOriginaleObjects, 0);
-        additionals.CopyTo(newOriginaleObjects, originals.Length);
-        return newOriginaleObjects;
+        GameObject[] combined = new GameObject[originals.Length + additionals.Length];
+        originals.CopyTo(combined, 0);
+        additionals.CopyTo(combined, originals.Length);
+        return combined;
     }
 
     private Transform[] AddTransforms(Transform[] originals, Transform[] additionals)
     {
-        Transform[] newOriginaleObjects = new Transform[originals.Length + additionals.Length];
-        originals.CopyTo(newOriginaleObjects, 0);
-        additionals.CopyTo(newOriginaleObjects, originals.Length);
-        return newOriginaleObjects;
+        Transform[] combined = new Transform[originals.Length + additionals.Length];
+        originals.CopyTo(combined, 0);
+        additionals.CopyTo(combined, originals.Length);
+        return combined;
     }
 
     T[] ConcatArrays<T>(params T[][] p)
