@@ -90,16 +90,16 @@ public class PillarSystem : MonoBehaviour
                 depthsForCount = noSteelPlus[cat];
         }
 
-        int maxDepth = 0;
+        int maxSpan = 0;
         for (int i = 0; i < depths.Length; i++)
         {
             if (depth <= depths[i])
             {
-                maxDepth = depthsForCount[i];
+                maxSpan = depthsForCount[i];
                 break;
             }
         }
-        return IntCeil(width, maxDepth) + 1;
+        return IntCeil(width, maxSpan) + 1;
     }
 
     private int IntCeil(int value, int divider)
