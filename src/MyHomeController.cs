@@ -415,9 +415,9 @@ public class MyHomeController : MonoBehaviour
             }
 
             // BackColumn
-            BuildingSystems[BuildingSystems.Length - 1].Set(true, 3, 0, width, (float)awning.width.z * 0.001f, isMyHome, 1);
+            BuildingSystems[BuildingSystems.Length - 1].Set(true, 3, 0, width, awning.width.z * 0.001f, isMyHome, 1);
 
-            BuildingRoot.localPosition = Vector3.forward * (float)awning.width.z * -0.5f * 0.001f;
+            BuildingRoot.localPosition = Vector3.forward * awning.width.z * -0.5f * 0.001f;
         }
     }
 
