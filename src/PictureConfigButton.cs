@@ -27,7 +27,7 @@ public class PictureConfigButton : MonoBehaviour
             languageEntry.enabled = false;
         }
         Icon.texture = icon;
-        Fitter.aspectRatio = ((float)icon.width) / ((float)icon.height);
+        Fitter.aspectRatio = (float)icon.width / icon.height;
         SelectMe(false);
         return Icon;
     }

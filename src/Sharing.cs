@@ -183,7 +183,7 @@ public class Sharing : MonoBehaviour
         ExportEye.enabled = true;
 
         ExportImage.texture = shareTextures[shareTextures.Count - 1];
-        ExportFitter.aspectRatio = (float)shareTextures[shareTextures.Count - 1].width / (float)shareTextures[shareTextures.Count - 1].height;
+        ExportFitter.aspectRatio = (float)shareTextures[shareTextures.Count - 1].width / shareTextures[shareTextures.Count - 1].height;
 
         ExportInfoScript.Setup(date);
 
@@ -244,7 +244,7 @@ public class Sharing : MonoBehaviour
         {
             MainPreview.gameObject.SetActive(true);
             MainPreview.texture = shareTextures[actualPreview];
-            MainPreviewFitter.aspectRatio = (float)shareTextures[actualPreview].width / (float)shareTextures[actualPreview].height;
+            MainPreviewFitter.aspectRatio = (float)shareTextures[actualPreview].width / shareTextures[actualPreview].height;
             ShareThumbnails[actualPreview].SelectMe();
         }
         else
