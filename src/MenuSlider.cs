@@ -63,7 +63,7 @@ public class MenuSlider : MonoBehaviour
         {
             while (t <= 1)
             {
-                float lerp = Mathf.Lerp(0, 550, Curve.Evaluate(t));
+                float lerp = Mathf.Lerp(0, maxX, Curve.Evaluate(t));
                 RightMenu.anchoredPosition = new Vector2(lerp, RightMenu.anchoredPosition.y);
                 t += Time.deltaTime * speed;
                 yield return new WaitForEndOfFrame();
@@ -73,7 +73,7 @@ public class MenuSlider : MonoBehaviour
         {
             while (t >= 0)
             {
-                float lerp = Mathf.Lerp(0, 550, Curve.Evaluate(t));
+                float lerp = Mathf.Lerp(0, maxX, Curve.Evaluate(t));
                 RightMenu.anchoredPosition = new Vector2(lerp, RightMenu.anchoredPosition.y);
                 t -= Time.deltaTime * speed;
                 yield return new WaitForEndOfFrame();
