@@ -29,7 +29,7 @@ public class SelectMenu : MonoBehaviour
             int buttonCount = textureGroups[i].textures.Length;
             float newHeight = 0;
             newGO.GetComponent<SelectGroup>().Set(textureGroups[i].key, i, textureGroups[i].textures, wall);
-            newHeight = Mathf.Ceil(((float)buttonCount) * 0.5f) * 180;
+            newHeight = Mathf.Ceil(buttonCount * 0.5f) * 180;
             newHeight += 90;
             newGO.sizeDelta = new Vector2(newGO.sizeDelta.x, newHeight);
 
