@@ -115,7 +115,6 @@ public class InspectorSwitcher : MonoBehaviour
             if (parent.GetChild(i).gameObject.activeInHierarchy)
             {
                 childCount++;
-                var child = parent.GetChild(i);
                 sizeDelta += parent.GetChild(i).GetComponent<RectTransform>().sizeDelta.y;
             }
         }
