@@ -26,7 +26,7 @@ public partial class TerrazzaController : MonoBehaviour
                         new ConditionsVector
                         {
                             key = "width",
-                            vector = new Vector3Int(minWidth, 7000, wallMaxHeightSide)
+                            vector = new Vector3Int(minWidth, 7000, 4000)
                         }
                     };
                     break;
@@ -41,7 +41,7 @@ public partial class TerrazzaController : MonoBehaviour
                         new ConditionsVector
                         {
                             key = "widthRight",
-                            vector = new Vector3Int(minWidth, maxOverallWidths[1] - minWidth, wallMaxHeightSide)
+                            vector = new Vector3Int(minWidth, maxOverallWidths[1] - minWidth, 4000)
                         }
                     };
                     break;
@@ -57,7 +57,7 @@ public partial class TerrazzaController : MonoBehaviour
                         new ConditionsVector
                         {
                             key = "widthRight",
-                            vector = new Vector3Int(minWidth, maxOverallWidths[1] - minWidth, wallMaxHeightSide)
+                            vector = new Vector3Int(minWidth, maxOverallWidths[1] - minWidth, 4000)
                         }
                     };
                     break;
@@ -68,17 +68,17 @@ public partial class TerrazzaController : MonoBehaviour
                         new ConditionsVector
                         {
                             key = "widthLeft",
-                            vector = new Vector3Int(minWidth, maxOverallWidths[1] - wallMaxHeightSide, minWidth)
+                            vector = new Vector3Int(minWidth, maxOverallWidths[1] - 4000, minWidth)
                         },
                         new ConditionsVector
                         {
                             key = "widthMid",
-                            vector = new Vector3Int(minWidth, maxOverallWidths[1] - wallMaxHeightSide, minWidth)
+                            vector = new Vector3Int(minWidth, maxOverallWidths[1] - 4000, minWidth)
                         },
                         new ConditionsVector
                         {
                             key = "widthRight",
-                            vector = new Vector3Int(minWidth, maxOverallWidths[1] - wallMaxHeightSide, 3000)
+                            vector = new Vector3Int(minWidth, maxOverallWidths[1] - 4000, 3000)
                         }
                     };
                     break;
@@ -193,17 +193,17 @@ public partial class TerrazzaController : MonoBehaviour
 
             widths = new[] // sets of widths, all needed for the product
             {
-                new ConditionsVector {key = "width", vector = new Vector3Int(minWidth, 7000, wallMaxHeightSide)}
+                new ConditionsVector {key = "width", vector = new Vector3Int(minWidth, 7000, 4000)}
             },
             // pure at this point has only one width set 1 (for parsing mechanics, I use sets)
             bldgWalls = new[] {new ConditionsVector {key = "depthBackMid", vector = new Vector3Int(0, 0, 0)}},
             depths = new[] // sets of depths, again with just 1 item since we don't have extensions to Pure
-                {new ConditionsVector {key = "depthP", vector = new Vector3Int(minWidth, wallMaxHeightSide, 3000)}},
+                {new ConditionsVector {key = "depthP", vector = new Vector3Int(minWidth, 4000, 3000)}},
             height = new ConditionsVector // one vector for front height
-                {key = "height", vector = new Vector3Int(minWidth, 3000, defaultHeight)},
+                {key = "height", vector = new Vector3Int(2000, 3000, defaultHeight)},
             heightFront =
                 new ConditionsVector
-                    {key = "heightFront", vector = new Vector3Int(wallMaxHeightFront, 3000, 2405)}, // another for the back
+                    {key = "heightFront", vector = new Vector3Int(1900, 3000, 2405)}, // another for the back
             roofGirder =
                 new RoofGirder
                 {
@@ -222,7 +222,7 @@ public partial class TerrazzaController : MonoBehaviour
                 bearings = new Bearing
                     {available = true, selected = false
                         ,centers = new []{false}
-                        , centerOffsets = new []{new ConditionsVector {key = "pillarOffset", vector = new Vector3Int(-2000, minWidth, 0)}}},
+                        , centerOffsets = new []{new ConditionsVector {key = "pillarOffset", vector = new Vector3Int(-2000, 2000, 0)}}},
                 ledSystems = null,
                 ledDesign = null,
                     
@@ -276,7 +276,7 @@ public partial class TerrazzaController : MonoBehaviour
                             available = true, // || plus option, kind of a double skin effect
                             selected = false,
                             extend = new ConditionsVector {vector = new Vector3Int(0, 1000, 0)},
-                            inOut = new ConditionsVector {vector = new Vector3Int(0, minWidth, minWidth)}
+                            inOut = new ConditionsVector {vector = new Vector3Int(0, 2000, 2000)}
                         }
                     },
                 topFabric = defaultTopFabric,
@@ -288,7 +288,7 @@ public partial class TerrazzaController : MonoBehaviour
                         available = true, // almost always true for Pure, so adding this here (can't be false)
                         selected = false, // again, has to be always active for integration between sets of values
                         extend = new ConditionsVector {vector = new Vector3Int(0, 3000, 0)},
-                        inOut = new ConditionsVector {vector = new Vector3Int(0, minWidth, minWidth)}
+                        inOut = new ConditionsVector {vector = new Vector3Int(0, 2000, 2000)}
                         , led = new Led {key = "useLEDBack", available = true, selected = false, isOn = false, distance = 550, offset = 0}
                     }
                 },

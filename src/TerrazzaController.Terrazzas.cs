@@ -49,11 +49,10 @@ public partial class TerrazzaController : MonoBehaviour
                     // suffix the other variants use. Its y is fixed at the literal 7000 instead of
                     // being derived from maxOverallWidths, so changing the overall width limit
                     // leaves this cap where it is. x is minWidth, which fits the "width min" note
-                    // above. z carries wallMaxHeightSide cast to int, the type the Vector3Int
-                    // constructor takes.
+                    // above. z carries 4000.
                     key = "width",
                     // cap at slopes roof girder
-                    vector = new Vector3Int(minWidth, 7000, wallMaxHeightSide)
+                    vector = new Vector3Int(minWidth, 7000, 4000)
                 }
             },
             bldgWalls = new ConditionsVector[] { new ConditionsVector() { key = "depthBackMid", vector = new Vector3Int(0, 0, 0) } },
@@ -63,7 +62,7 @@ public partial class TerrazzaController : MonoBehaviour
                 {
                     // The single depth has x minWidth, y 6000 and the literal 3000 in z. The
                     // wall-offset and balcony variants also use the key "depthP" and y 6000, but
-                    // they put wallMaxHeightSide in z, so their depth vectors differ from this one
+                    // they put 4000 in z, so their depth vectors differ from this one
                     // despite the shared key. The back-wall vector just above is all zero and
                     // keyed "depthBackMid".
                     key = "depthP",
@@ -73,12 +72,12 @@ public partial class TerrazzaController : MonoBehaviour
             height = new ConditionsVector()
             {
                 key = "height",
-                vector = new Vector3Int(minWidth, 3000, defaultHeight)
+                vector = new Vector3Int(2000, 3000, defaultHeight)
             },
             heightFront = new ConditionsVector()
             {
                 key = "heightFront",
-                vector = new Vector3Int(1800, 2600, minWidth)
+                vector = new Vector3Int(1800, 2600, 2000)
             },
             roofGirder = new RoofGirder()
             {
@@ -137,10 +136,10 @@ public partial class TerrazzaController : MonoBehaviour
                             // here they have the same length: one entry in this variant, two and
                             // three in the later ones. Adding a segment to one array needs a
                             // matching entry in the other to keep the pairing intact. This offset
-                            // uses the unsuffixed key "pillarOffset", with x -2000, y minWidth and
+                            // uses the unsuffixed key "pillarOffset", with x -2000, y 2000 and
                             // z 0, and its centers flag starts false.
                             key = "pillarOffset",
-                            vector = new Vector3Int(-2000, minWidth, 0)
+                            vector = new Vector3Int(-2000, 2000, 0)
                         }
                     }
                 },
@@ -374,7 +373,7 @@ public partial class TerrazzaController : MonoBehaviour
                     {
                         // This single top shading entry is the only one in the method whose inOut
                         // has 170 in x. All the left, center, right and mid tops and subs of the
-                        // other variants use 0 there. Its y and z are both minWidth, and extend
+                        // other variants use 0 there. Its y and z are both 2000, and extend
                         // spans x 0, y 1000, z 0. roof is set to the controller's noRoof field, as
                         // in every full variant.
                         key = "shadowing-wgm",
@@ -386,7 +385,7 @@ public partial class TerrazzaController : MonoBehaviour
                         },
                         inOut = new ConditionsVector()
                         {
-                            vector = new Vector3Int(170, minWidth, minWidth)
+                            vector = new Vector3Int(170, 2000, 2000)
                         }
                     }
                 },
@@ -409,7 +408,7 @@ public partial class TerrazzaController : MonoBehaviour
                         },
                         inOut = new ConditionsVector()
                         {
-                            vector = new Vector3Int(0, minWidth, minWidth)
+                            vector = new Vector3Int(0, 2000, 2000)
                         },
                         led = new Led()
                         {
@@ -524,7 +523,7 @@ public partial class TerrazzaController : MonoBehaviour
                     // cap plus the other at minWidth adds up to exactly maxOverallWidths[0]. For
                     // example, with 9000 and 1000, y is 8000 and 8000 + 1000 = 9000. With both
                     // sides at the cap, the two widths together reach 16000 in that same example.
-                    // z is 3000 on the left and wallMaxHeightSide on the right.
+                    // z is 3000 on the left and 4000 on the right.
                     key = "widthLeft",
                     // cap at slopes roof girder
                     vector = new Vector3Int(minWidth, maxOverallWidths[0] - minWidth, 3000)
@@ -533,7 +532,7 @@ public partial class TerrazzaController : MonoBehaviour
                 {
                     key = "widthRight",
                     // cap at slopes roof girder
-                    vector = new Vector3Int(minWidth, maxOverallWidths[0] - minWidth, wallMaxHeightSide)
+                    vector = new Vector3Int(minWidth, maxOverallWidths[0] - minWidth, 4000)
                 }
             },
             bldgWalls = new ConditionsVector[] {
@@ -545,12 +544,12 @@ public partial class TerrazzaController : MonoBehaviour
                 new ConditionsVector()
                 {
                     // Two depth vectors, one per segment, share the key "depthP", so only their
-                    // position in the array separates them. The first has wallMaxHeightSide in z
+                    // position in the array separates them. The first has 4000 in z
                     // and the second has 3000, and both have x minWidth and y 6000. The back-wall
                     // depths just above, "depthBackLeft" and "depthBackRight", are all zero in
                     // this variant.
                     key = "depthP",
-                    vector = new Vector3Int(minWidth, 6000, wallMaxHeightSide)
+                    vector = new Vector3Int(minWidth, 6000, 4000)
                 },
                 new ConditionsVector()
                 {
@@ -561,12 +560,12 @@ public partial class TerrazzaController : MonoBehaviour
             height = new ConditionsVector()
             {
                 key = "height",
-                vector = new Vector3Int(minWidth, 3000, defaultHeight)
+                vector = new Vector3Int(2000, 3000, defaultHeight)
             },
             heightFront = new ConditionsVector()
             {
                 key = "heightFront",
-                vector = new Vector3Int(1800, 2600, minWidth)
+                vector = new Vector3Int(1800, 2600, 2000)
             },
             roofGirder = new RoofGirder()
             {
@@ -1029,17 +1028,17 @@ public partial class TerrazzaController : MonoBehaviour
                         new ConditionsVector()
                         {
                             // Two bearing offsets, keyed Left and Right, each with x -2000, y
-                            // minWidth, z 0. They line up with the two false entries in centers
+                            // 2000, z 0. They line up with the two false entries in centers
                             // above, left at index 0 and right at index 1. The unsuffixed
                             // "pillarOffset" key of the single-segment variant does not appear
                             // here.
                             key = "pillarOffsetLeft",
-                            vector = new Vector3Int(-2000, minWidth, 0)
+                            vector = new Vector3Int(-2000, 2000, 0)
                         },
                         new ConditionsVector()
                         {
                             key = "pillarOffsetRight",
-                            vector = new Vector3Int(-2000, minWidth, 0)
+                            vector = new Vector3Int(-2000, 2000, 0)
                         }
                     }
                 },
@@ -1477,7 +1476,7 @@ public partial class TerrazzaController : MonoBehaviour
                     {
                         // Tops split into "shadowing-wgm-left" and "shadowing-wgm-right", both
                         // with inOut x 0 instead of the 170 used by the single-segment top. y and
-                        // z of inOut are minWidth, and extend is x 0, y 1000, z 0 on both sides.
+                        // z of inOut are 2000, and extend is x 0, y 1000, z 0 on both sides.
                         key = "shadowing-wgm-left",
                         available = true,
                         selected = false,
@@ -1487,7 +1486,7 @@ public partial class TerrazzaController : MonoBehaviour
                         },
                         inOut = new ConditionsVector()
                         {
-                            vector = new Vector3Int(0, minWidth, minWidth)
+                            vector = new Vector3Int(0, 2000, 2000)
                         }
                     },
                     new TopSub()
@@ -1501,7 +1500,7 @@ public partial class TerrazzaController : MonoBehaviour
                         },
                         inOut = new ConditionsVector()
                         {
-                            vector = new Vector3Int(0, minWidth, minWidth)
+                            vector = new Vector3Int(0, 2000, 2000)
                         }
                     }
                 },
@@ -1523,7 +1522,7 @@ public partial class TerrazzaController : MonoBehaviour
                         },
                         inOut = new ConditionsVector()
                         {
-                            vector = new Vector3Int(0, minWidth, minWidth)
+                            vector = new Vector3Int(0, 2000, 2000)
                         },
                         led = new Led()
                         {
@@ -1546,7 +1545,7 @@ public partial class TerrazzaController : MonoBehaviour
                         },
                         inOut = new ConditionsVector()
                         {
-                            vector = new Vector3Int(0, minWidth, minWidth)
+                            vector = new Vector3Int(0, 2000, 2000)
                         },
                         led = new Led()
                         {
@@ -1613,7 +1612,7 @@ public partial class TerrazzaController : MonoBehaviour
                 new ConditionsVector()
                 {
                     // Widths repeat slot 1 exactly: y is maxOverallWidths[0] minus minWidth on
-                    // both sides, and z is 3000 on the left and wallMaxHeightSide on the right.
+                    // both sides, and z is 3000 on the left and 4000 on the right.
                     // The two variants build their own copies of these vectors, so keeping their
                     // caps equal means editing both initializers.
                     key = "widthLeft",
@@ -1624,34 +1623,34 @@ public partial class TerrazzaController : MonoBehaviour
                 {
                     key = "widthRight",
                     // cap at slopes roof girder
-                    vector = new Vector3Int(minWidth, maxOverallWidths[0] - minWidth, wallMaxHeightSide)
+                    vector = new Vector3Int(minWidth, maxOverallWidths[0] - minWidth, 4000)
                 }
             },
             bldgWalls = new ConditionsVector[] {
-                new ConditionsVector() { key = "depthBackLeft", vector = new Vector3Int(0, minWidth, 1000) },
-                new ConditionsVector() { key = "depthBackRight", vector = new Vector3Int(0, minWidth, minWidth) },
+                new ConditionsVector() { key = "depthBackLeft", vector = new Vector3Int(0, 2000, 1000) },
+                new ConditionsVector() { key = "depthBackRight", vector = new Vector3Int(0, 2000, 2000) },
             },
             depths = new ConditionsVector[]
             {
                 new ConditionsVector()
                 {
-                    // One depth vector serves both segments, with wallMaxHeightSide in z. Slot 1's
+                    // One depth vector serves both segments, with 4000 in z. Slot 1's
                     // back-wall depths are all zero, but the two back walls above carry y
-                    // minWidth, with z 1000 on the left and minWidth on the right. The Plus copy
+                    // 2000, with z 1000 on the left and 2000 on the right. The Plus copy
                     // in slot 10 inherits these back-wall settings unchanged.
                     key = "depthP",
-                    vector = new Vector3Int(minWidth, 6000, wallMaxHeightSide)
+                    vector = new Vector3Int(minWidth, 6000, 4000)
                 },
             },
             height = new ConditionsVector()
             {
                 key = "height",
-                vector = new Vector3Int(minWidth, 3000, defaultHeight)
+                vector = new Vector3Int(2000, 3000, defaultHeight)
             },
             heightFront = new ConditionsVector()
             {
                 key = "heightFront",
-                vector = new Vector3Int(1800, 2600, minWidth)
+                vector = new Vector3Int(1800, 2600, 2000)
             },
             roofGirder = new RoofGirder()
             {
@@ -1710,15 +1709,15 @@ public partial class TerrazzaController : MonoBehaviour
                         new ConditionsVector()
                         {
                             // Offsets for the two bearings, left then right, each x -2000, y
-                            // minWidth, z 0. They are paired by index with the two false centers
+                            // 2000, z 0. They are paired by index with the two false centers
                             // flags above.
                             key = "pillarOffsetLeft",
-                            vector = new Vector3Int(-2000, minWidth, 0)
+                            vector = new Vector3Int(-2000, 2000, 0)
                         },
                         new ConditionsVector()
                         {
                             key = "pillarOffsetRight",
-                            vector = new Vector3Int(-2000, minWidth, 0)
+                            vector = new Vector3Int(-2000, 2000, 0)
                         }
                     }
                 },
@@ -2132,7 +2131,7 @@ public partial class TerrazzaController : MonoBehaviour
                         },
                         inOut = new ConditionsVector()
                         {
-                            vector = new Vector3Int(0, minWidth, minWidth)
+                            vector = new Vector3Int(0, 2000, 2000)
                         }
                     },
                     new TopSub()
@@ -2146,7 +2145,7 @@ public partial class TerrazzaController : MonoBehaviour
                         },
                         inOut = new ConditionsVector()
                         {
-                            vector = new Vector3Int(0, minWidth, minWidth)
+                            vector = new Vector3Int(0, 2000, 2000)
                         }
                     }
                 },
@@ -2166,7 +2165,7 @@ public partial class TerrazzaController : MonoBehaviour
                         },
                         inOut = new ConditionsVector()
                         {
-                            vector = new Vector3Int(0, minWidth, minWidth)
+                            vector = new Vector3Int(0, 2000, 2000)
                         },
                         led = new Led()
                         {
@@ -2189,7 +2188,7 @@ public partial class TerrazzaController : MonoBehaviour
                         },
                         inOut = new ConditionsVector()
                         {
-                            vector = new Vector3Int(0, minWidth, minWidth)
+                            vector = new Vector3Int(0, 2000, 2000)
                         },
                         led = new Led()
                         {
@@ -2242,54 +2241,54 @@ public partial class TerrazzaController : MonoBehaviour
             {
                 new ConditionsVector()
                 {
-                    // All three widths cap y at maxOverallWidths[0] minus wallMaxHeightSide, not
-                    // minus minWidth, so here the caps follow the side-wall limit instead of the
-                    // minimum width. For instance, with 9000 and 2500, y is 6500. Left and Mid
-                    // take z 3000, and Right takes wallMaxHeightSide. The same cap applies to all
+                    // All three widths cap y at maxOverallWidths[0] minus 4000, not
+                    // minus minWidth, so here the caps follow the literal 4000 instead of the
+                    // minimum width. For instance, with 9000, y is 5000. Left and Mid
+                    // take z 3000, and Right takes 4000. The same cap applies to all
                     // three segments.
                     key = "widthLeft",
                     // cap at slopes roof girder
-                    vector = new Vector3Int(minWidth, maxOverallWidths[0] - wallMaxHeightSide, 3000)
+                    vector = new Vector3Int(minWidth, maxOverallWidths[0] - 4000, 3000)
                 },
                 new ConditionsVector()
                 {
                     key = "widthMid",
                     // cap at slopes roof girder
-                    vector = new Vector3Int(minWidth, maxOverallWidths[0] - wallMaxHeightSide, 3000)
+                    vector = new Vector3Int(minWidth, maxOverallWidths[0] - 4000, 3000)
                 },
                 new ConditionsVector()
                 {
                     key = "widthRight",
                     // cap at slopes roof girder
-                    vector = new Vector3Int(minWidth, maxOverallWidths[0] - wallMaxHeightSide, wallMaxHeightSide)
+                    vector = new Vector3Int(minWidth, maxOverallWidths[0] - 4000, 4000)
                 }
             },
             bldgWalls = new ConditionsVector[] {
-                new ConditionsVector() { key = "depthBackLeft", vector = new Vector3Int(0, minWidth, 1000) },
-                new ConditionsVector() { key = "depthBackMid", vector = new Vector3Int(0, minWidth, 0) },
-                new ConditionsVector() { key = "depthBackRight", vector = new Vector3Int(0, minWidth, minWidth) },
+                new ConditionsVector() { key = "depthBackLeft", vector = new Vector3Int(0, 2000, 1000) },
+                new ConditionsVector() { key = "depthBackMid", vector = new Vector3Int(0, 2000, 0) },
+                new ConditionsVector() { key = "depthBackRight", vector = new Vector3Int(0, 2000, 2000) },
             },
             depths = new ConditionsVector[]
             {
                 new ConditionsVector()
                 {
                     // One depth serves all three segments. The three back walls above have y
-                    // minWidth, with z 1000 on the left, 0 in the middle and minWidth on the
+                    // 2000, with z 1000 on the left, 0 in the middle and 2000 on the
                     // right. The middle back wall therefore starts at zero depth, while the outer
                     // two do not.
                     key = "depthP",
-                    vector = new Vector3Int(minWidth, 6000, wallMaxHeightSide)
+                    vector = new Vector3Int(minWidth, 6000, 4000)
                 },
             },
             height = new ConditionsVector()
             {
                 key = "height",
-                vector = new Vector3Int(minWidth, 3000, defaultHeight)
+                vector = new Vector3Int(2000, 3000, defaultHeight)
             },
             heightFront = new ConditionsVector()
             {
                 key = "heightFront",
-                vector = new Vector3Int(1800, 2600, minWidth)
+                vector = new Vector3Int(1800, 2600, 2000)
             },
             roofGirder = new RoofGirder()
             {
@@ -2355,20 +2354,20 @@ public partial class TerrazzaController : MonoBehaviour
                     {
                         new ConditionsVector()
                         {
-                            // Three bearing offsets, Left, Mid and Right, all x -2000, y minWidth,
+                            // Three bearing offsets, Left, Mid and Right, all x -2000, y 2000,
                             // z 0. They are paired by index with the three false centers flags.
                             key = "pillarOffsetLeft",
-                            vector = new Vector3Int(-2000, minWidth, 0)
+                            vector = new Vector3Int(-2000, 2000, 0)
                         },
                         new ConditionsVector()
                         {
                             key = "pillarOffsetMid",
-                            vector = new Vector3Int(-2000, minWidth, 0)
+                            vector = new Vector3Int(-2000, 2000, 0)
                         },
                         new ConditionsVector()
                         {
                             key = "pillarOffsetRight",
-                            vector = new Vector3Int(-2000, minWidth, 0)
+                            vector = new Vector3Int(-2000, 2000, 0)
                         }
                     }
                 },
@@ -2859,7 +2858,7 @@ public partial class TerrazzaController : MonoBehaviour
                         // The middle top is keyed "shadowing-wgm-center", while the middle sub
                         // below uses "Mid" in "useSottezza2Mid", so the two arrays spell the
                         // middle segment differently. All three tops keep inOut x 0, y and z
-                        // minWidth, and extend up to y 1000.
+                        // 2000, and extend up to y 1000.
                         key = "shadowing-wgm-left",
                         available = true,
                         selected = false,
@@ -2869,7 +2868,7 @@ public partial class TerrazzaController : MonoBehaviour
                         },
                         inOut = new ConditionsVector()
                         {
-                            vector = new Vector3Int(0, minWidth, minWidth)
+                            vector = new Vector3Int(0, 2000, 2000)
                         }
                     },
                     new TopSub()
@@ -2883,7 +2882,7 @@ public partial class TerrazzaController : MonoBehaviour
                         },
                         inOut = new ConditionsVector()
                         {
-                            vector = new Vector3Int(0, minWidth, minWidth)
+                            vector = new Vector3Int(0, 2000, 2000)
                         }
                     },
                     new TopSub()
@@ -2897,7 +2896,7 @@ public partial class TerrazzaController : MonoBehaviour
                         },
                         inOut = new ConditionsVector()
                         {
-                            vector = new Vector3Int(0, minWidth, minWidth)
+                            vector = new Vector3Int(0, 2000, 2000)
                         }
                     }
                 },
@@ -2918,7 +2917,7 @@ public partial class TerrazzaController : MonoBehaviour
                         },
                         inOut = new ConditionsVector()
                         {
-                            vector = new Vector3Int(0, minWidth, minWidth)
+                            vector = new Vector3Int(0, 2000, 2000)
                         },
                         led = new Led()
                         {
@@ -2941,7 +2940,7 @@ public partial class TerrazzaController : MonoBehaviour
                         },
                         inOut = new ConditionsVector()
                         {
-                            vector = new Vector3Int(0, minWidth, minWidth)
+                            vector = new Vector3Int(0, 2000, 2000)
                         },
                         led = new Led()
                         {
@@ -2964,7 +2963,7 @@ public partial class TerrazzaController : MonoBehaviour
                         },
                         inOut = new ConditionsVector()
                         {
-                            vector = new Vector3Int(0, minWidth, minWidth)
+                            vector = new Vector3Int(0, 2000, 2000)
                         },
                         led = new Led()
                         {
