@@ -186,14 +186,14 @@ public class ProjectController : MonoBehaviour
         actualProject = null;
         SelectButton.interactable = false;
         ProjectnameToUI(true);
-        string[] returnString = Directory.GetFiles(Application.persistentDataPath, "*" + fileExtension);
-        projectCount = returnString.Length;
+        string[] projectFiles = Directory.GetFiles(Application.persistentDataPath, "*" + fileExtension);
+        projectCount = projectFiles.Length;
         AllProjects = new List<Project>();
-        ProjectButtons = new UIProject[returnString.Length];
+        ProjectButtons = new UIProject[projectFiles.Length];
 
-        for (int i = 0; i < returnString.Length; i++)
+        for (int i = 0; i < projectFiles.Length; i++)
         {
-            StartCoroutine(LoadProjectCo(AllProjects, returnString[i]));
+            StartCoroutine(LoadProjectCo(AllProjects, projectFiles[i]));
         }
 
         StartCoroutine("WaitForProjects");
@@ -239,7 +239,6 @@ public class ProjectController : MonoBehaviour
             RectTransform newProject = Instantiate(ProjectPrefab, ProjectParent);
             newProject.localPosition = Vector3.zero;
             newProject.localScale = Vector3.one;
-            int j = i;
             Sprite icon;
             if (AllProjects[i] == autosaveProject)
             {
@@ -250,7 +249,7 @@ public class ProjectController : MonoBehaviour
                 icon = DefaultIcon;
             }
             UIProject projectUI = newProject.GetComponent<UIProject>();
-            projectUI.Set(AllProjects[i], j, icon);
+            projectUI.Set(AllProjects[i], i, icon);
             ProjectButtons[i] = projectUI;
         }
         ProjectParent.sizeDelta = new Vector2(ProjectParent.sizeDelta.x, height);
@@ -266,10 +265,10 @@ public class ProjectController : MonoBehaviour
             {
                 string JSONContent = Encoding.UTF8.GetString(returnData, 0, returnData.Length);
                 deserializationError = "";
-                var projectAwning = JsonConvert.DeserializeObject<Project>(JSONContent, new JsonSerializerSettings { Error = HandleDeserializationError });
+                var project = JsonConvert.DeserializeObject<Project>(JSONContent, new JsonSerializerSettings { Error = HandleDeserializationError });
                 if (string.IsNullOrEmpty(deserializationError))
                 {
-                    projects.Add(projectAwning);
+                    projects.Add(project);
                 }
                 else
                 {
