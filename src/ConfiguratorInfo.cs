@@ -491,7 +491,7 @@ public class ExportInfo:MonoBehaviour
 
             for (int i = 0; i < terrazza.depths.Length; i++)
             {
-                totalDepth = (int)Mathf.Max(totalDepth, terrazza.depths[i].vector.z);
+                totalDepth = Mathf.Max(totalDepth, terrazza.depths[i].vector.z);
             }
 
             //Breite × Tiefe
