@@ -502,15 +502,13 @@ public class ExportInfo:MonoBehaviour
 
             //Höhe
             InstantiateText(null, "height", Left);
-            int hei = terrazza.height.vector.z;
-            InstantiateText(hei.ToString() + " mm", null, Right);
+            InstantiateText(terrazza.height.vector.z.ToString() + " mm", null, Right);
 
             EmptyLine();
 
             //Vorderkantenhöhe
             InstantiateText(null, "heightFront", Left);
-            int heiF = terrazza.heightFront.vector.z;
-            InstantiateText(heiF.ToString() + " mm", null, Right);
+            InstantiateText(terrazza.heightFront.vector.z.ToString() + " mm", null, Right);
 
             EmptyLine();
 
