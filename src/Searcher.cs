@@ -160,13 +160,13 @@ public class Searcher : MonoBehaviour
 
         if (isColor)
         {
-            newHeight = Mathf.Ceil(((float)count) * 0.5f) * 180;
+            newHeight = Mathf.Ceil(count * 0.5f) * 180;
             newHeight += 90;
 
         }
         else
         {
-            newHeight = Mathf.Ceil(((float)count) * 0.5f) * 180;
+            newHeight = Mathf.Ceil(count * 0.5f) * 180;
             newHeight += 390;
         }
 
