@@ -561,8 +561,7 @@ public class ColorFabricController : MonoBehaviour
         float r = fenveroColor.r / 255f;
         float g = fenveroColor.g / 255f;
         float b = fenveroColor.b / 255f;
-        var color = new Color(r, g, b); ;
-        return color;
+        return new Color(r, g, b);
     }
     public string GetFabricGroupPath(string textureName)
     {
